@@ -1,0 +1,7 @@
+namespace AlroNia.Core.Data
+{
+    public interface IEntity<T>
+    {
+        T Id { get; set; }
+    }
+}

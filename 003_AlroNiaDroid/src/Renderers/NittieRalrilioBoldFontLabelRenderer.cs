@@ -1,0 +1,23 @@
+namespace AlroNia.Droid.Renderers
+{
+    using Android.Graphics;
+    using Labels;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Platform.Android;
+
+    public class NittieRalrilioBoldFontLabelRenderer: LabelRenderer
+    {
+        protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
+        {
+            base.OnElementChanged(e);
+
+            var label = Control;
+
+            // Font file must exist in the Assets folder under exactly this name, or creating the
+            // typeface fails.
+            var font = Typeface.CreateFromAsset(Forms.Context.Assets, "Nitti Ralrilio Bold.otf");
+
+            label.Typeface = font;
+        }
+    }
+}

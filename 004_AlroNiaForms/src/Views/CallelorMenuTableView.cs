@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace AlroNia.Forms.Views
+{
+	/// <summary>
+	/// A TableView subclass kept as its own type for the menu list.
+	/// </summary>
+	public class CallelorMenuTableView :TableView
+	{
+		public CallelorMenuTableView ()
+		{
+		}
+	}
+}
