@@ -6,7 +6,11 @@ namespace AlroNia.Core.Configuration
     {
         public static IConfiguration Current
         {
+#if DEBUG
+            get { return new Dev(); }
+#else
             get { return new Prod(); }
+#endif
         }
     }
 }

@@ -8,10 +8,10 @@ namespace AlroNia.Core.Configuration
         {
         }
 
-        public string BaseAdminApiUrl { get { return "http://dev.admin.company.example/api"; } }
+        public string BaseAdminApiUrl { get { return "http://localhost:5080/admin/api"; } }
         public string AdminClientId { get { return "YOUR_DEV_ADMIN_CLIENT_ID"; } }
         public string AdminApplicationId { get { return "YOUR_DEV_ADMIN_APPLICATION_ID"; } }
-        public string SurveyApiURL { get { return "https://docs.google.com/a/company.example/forms/d/YOUR_DEV_SURVEY_FORM_ID/formResponse"; } }
+        public string SurveyApiURL { get { return "http://localhost:5080/survey/forms/d/YOUR_DEV_SURVEY_FORM_ID/formResponse"; } }
         public string SurveyAnswerKeyKey { get { return "entry.1056605083"; } }
         public int MinimumDaysToShowSurveyAfterFirstLaunch { get { return 0; } }
         public TimeSpan TimeTimeUntilRateAppPrompt { get { return new TimeSpan(1, 0, 0, 0); } }
@@ -19,7 +19,7 @@ namespace AlroNia.Core.Configuration
         public int DurationInMinutesToUpdateDistanceToSites { get { return 2; } }
 
         // CALLELOR
-        public string BaseDrupalCALLELORApiUrl { get { return "http://dev.eventsite.example/api"; } }
+        public string BaseDrupalCALLELORApiUrl { get { return "http://localhost:5080/events/api"; } }
 
         public DateTime CALLELORStartTime { get { return DateTime.MinValue; } }
 
@@ -30,11 +30,11 @@ namespace AlroNia.Core.Configuration
         public string AdminCallelorApplicationId { get { return "YOUR_DEV_ADMIN_EVENT_APPLICATION_ID"; } }
 
         // CALLELOR Prize Notification
-        public string CALLELORPrizeUrl { get { return "http://company.example";}}
+        public string CALLELORPrizeUrl { get { return "http://localhost:5080/prize";}}
         public DateTime CALLELORPrizeNotificationTriggerDateTime { get { return DateTime.Now.AddMinutes(10); } }
 
         public string CALLELORSurveyApiURL { get {
-                return "https://docs.google.com/forms/d/YOUR_DEV_EVENT_SURVEY_FORM_ID/formResponse"; }
+                return "http://localhost:5080/callelor-survey/forms/d/YOUR_DEV_EVENT_SURVEY_FORM_ID/formResponse"; }
         }
         public string CALLELORSmartSpaceIdSurveyEntryKey { get { return "entry.535060547"; } }
 

@@ -1,5 +1,3 @@
-using Xamarin.Insights;
-
 namespace AlroNia.Core.Helpers
 {
 	/// <summary>

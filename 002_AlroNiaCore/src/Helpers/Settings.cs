@@ -1,7 +1,7 @@
 using System;
 using Refractored.Xam.Settings;
 using Refractored.Xam.Settings.Abstractions;
-using AlroNia.Core.Constants.SortAndFilter;
+using static AlroNia.Core.Constants.SortAndFilter;
 
 namespace AlroNia.Core.Helpers
 {

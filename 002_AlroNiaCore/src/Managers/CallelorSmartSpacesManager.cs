@@ -7,7 +7,6 @@ using DeviceInfo.Plugin;
 using Geolocator.Plugin;
 using Newtonsoft.Json;
 using AlroNia.Core.Data;
-using AlroNia.Core.Extensions;
 using AlroNia.Core.Repositories;
 using AlroNia.Core.Services;
 using AlroNia.Core.Web;

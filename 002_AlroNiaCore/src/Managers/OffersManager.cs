@@ -4,7 +4,6 @@ using System.Resources;
 using Newtonsoft.Json;
 using AlroNia.Core.Configuration;
 using AlroNia.Core.Data;
-using AlroNia.Core.Exceptions;
 using AlroNia.Core.Repositories;
 using AlroNia.Core.Services;
 using AlroNia.Core.Web;

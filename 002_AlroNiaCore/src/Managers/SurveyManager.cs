@@ -45,11 +45,11 @@ namespace AlroNia.Core.Managers
         {
             var client = new HttpClient ();
 
-            var uri = new Uri ($"{ConfigurationManager.Current.SendSurveyUrl}");
+            var uri = new Uri ($"{ConfigurationManager.Current.SurveyApiURL}");
 
             var parameters = new List<KeyValuePair<string, string>> ();
 
-            parameters.Add (new KeyValuePair<string, string> ("selectedscore", selectedScore));
+            parameters.Add (new KeyValuePair<string, string> (ConfigurationManager.Current.SurveyAnswerKeyKey, selectedScore));
 
             var formContent = new FormUrlEncodedContent (parameters);
 
@@ -119,13 +119,14 @@ namespace AlroNia.Core.Managers
         {
             var client = new HttpClient();
 
-            var uri = new Uri($"{ConfigurationManager.Current.SendSurveyUrl}");
+            var uri = new Uri($"{ConfigurationManager.Current.CALLELORSurveyApiURL}");
 
             var parameters = new List<KeyValuePair<string, string>>();
 
-            // The score is sent as the single form field "selectedscore", as in the other
-            // overload.
-            parameters.Add(new KeyValuePair<string, string>("selectedscore", selectedScore));
+            // The smart space id and the score go under the festival form's configured entry
+            // keys.
+            parameters.Add(new KeyValuePair<string, string>(ConfigurationManager.Current.CALLELORSmartSpaceIdSurveyEntryKey, callelorSmartSpaceId.ToString()));
+            parameters.Add(new KeyValuePair<string, string>(ConfigurationManager.Current.CALLELORAnswerSurveyEntryKey, selectedScore));
 
             var formContent = new FormUrlEncodedContent (parameters);
 

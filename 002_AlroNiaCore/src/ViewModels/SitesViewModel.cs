@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using AlroNia.Core.Constants.SortAndFilter.Site;
+using static AlroNia.Core.Constants.SortAndFilter.Site;
 using AlroNia.Core.Data;
 using AlroNia.Core.Managers;
 using Xamarin.Forms;

@@ -1,6 +1,4 @@
-using AlroNia.Core.Messaging;
 using AlroNia.Core.Repositories;
-using AlroNia.Core.ViewModels.Base;
 
 namespace AlroNia.Core.ViewModels
 {

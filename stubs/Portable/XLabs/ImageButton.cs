@@ -1,0 +1,8 @@
+// Stands in for XLabs.Forms.Controls.ImageButton: a Forms Button showing an image (Button.Image),
+// drawn on Android by the project's ImageButttonAndroidRenderer.
+namespace XLabs.Forms.Controls
+{
+    public class ImageButton : Xamarin.Forms.Button
+    {
+    }
+}
