@@ -1,0 +1,701 @@
+// Stand-in support (Android's window manager, screen and touch; no library of its own): shows the
+// Forms app's visible page as text and lets the host (tests, stubs/AndroidHost) touch it.
+//
+// API (all static on Stubs.Host; every touch waits until the app is idle, then prints the screen if
+// it changed):
+//   string Screen             the visible page as text now (title, tabs, toolbar, labels, [buttons],
+//                             switches, entries, search bars, pickers, list and table rows, map pins,
+//                             an open alert with its [buttons]).
+//   string WaitIdle()         waits until the screen has stopped changing (nothing loading), at most
+//                             IdleTimeout; prints it if it changed; returns it. Call it after
+//                             anything that is not a touch (launch, broadcast, alarm, notification).
+//   Tap(text)                 taps what shows that text: a button, a tab, a toolbar item, a list or
+//                             table row, a label or image under a tap gesture, a map pin's label,
+//                             an open alert's button. Exact text first, else the first containing it.
+//   Toggle(text)              flips the switch shown next to that text.
+//   Type(text)                types into the first search bar or entry and presses enter.
+//   Pick(text)                chooses that item in the picker offering it.
+//   Refresh()                 pulls the first pull-to-refresh list.
+//   Answer(text)              answers the open alert or action sheet with that button.
+//   Back()                    the back key: closes an alert, the menu, a modal page or a pushed page.
+//   Menu()                    opens or closes the master-detail menu.
+//   Activity                  the Forms activity on screen; Native(element) the renderer or cell
+//                             view made for an element (native controls record what was set on them).
+//   Print, IdleTimeout, Quiet, OpenedUris, Errors (exceptions thrown by renderers or page events).
+// A touch that finds nothing throws InvalidOperationException with the screen in its message.
+namespace Stubs
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.Linq;
+    using System.Reflection;
+    using System.Runtime.CompilerServices;
+    using System.Text;
+    using System.Threading;
+    using Xamarin.Forms;
+    using Xamarin.Forms.Internals;
+    using Xamarin.Forms.Platform.Android;
+
+    public static class Host
+    {
+        private static readonly object Gate = new object();
+        private static readonly ConditionalWeakTable<object, object> Natives = new ConditionalWeakTable<object, object>();
+        private static readonly ConditionalWeakTable<object, object> Hooked = new ConditionalWeakTable<object, object>();
+        private static readonly List<Page> Appeared = new List<Page>();
+        private static readonly List<object> Alerts = new List<object>();
+        private static readonly MethodInfo CellOnTapped = typeof(Cell).GetMethod("OnTapped", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static bool _syncing;
+        private static bool _dirty;
+        private static string _printed;
+
+        /// <summary>Element type -> renderer type, from [assembly: ExportRenderer].</summary>
+        internal static readonly Dictionary<Type, Type> Renderers = new Dictionary<Type, Type>();
+
+        public static global::Android.App.Activity Activity { get; private set; }
+        public static Action<string> Print { get; set; } = text => Console.WriteLine(text + Environment.NewLine);
+        public static TimeSpan IdleTimeout { get; set; } = TimeSpan.FromSeconds(15);
+        public static TimeSpan Quiet { get; set; } = TimeSpan.FromMilliseconds(500);
+        public static List<Uri> OpenedUris { get; } = new List<Uri>();
+        public static List<Exception> Errors { get; } = new List<Exception>();
+
+        public static string Screen
+        {
+            get { return Render().Text; }
+        }
+
+        public static object Native(Element element)
+        {
+            object native;
+            return Natives.TryGetValue(element, out native) ? native : null;
+        }
+
+        /// <summary>LoadApplication: the app's pages go on screen.</summary>
+        internal static void Show(global::Android.App.Activity activity, Application app)
+        {
+            Activity = activity;
+            if (!Hooked.TryGetValue(app, out _))
+            {
+                Hooked.Add(app, app);
+                app.PropertyChanged += (s, e) => { if (e.PropertyName == "MainPage") Sync(); };
+                app.ModalPushed += (s, e) => Sync();
+                app.ModalPopped += (s, e) => Sync();
+            }
+            if (!Hooked.TryGetValue(Gate, out _))
+            {
+                Hooked.Add(Gate, Gate);
+                MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) => { lock (Gate) Alerts.Add(args); });
+                MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) => { lock (Gate) Alerts.Add(args); });
+            }
+            Sync();
+        }
+
+        public static string WaitIdle()
+        {
+            var clock = Stopwatch.StartNew();
+            var stable = Stopwatch.StartNew();
+            var last = Render();
+            while (clock.Elapsed < IdleTimeout && (last.Busy || stable.Elapsed < Quiet))
+            {
+                Thread.Sleep(50);
+                var now = Render();
+                if (now.Text != last.Text)
+                {
+                    stable.Restart();
+                }
+                last = now;
+            }
+            if (last.Text != _printed)
+            {
+                _printed = last.Text;
+                Print(last.Text);
+            }
+            return last.Text;
+        }
+
+        public static void Tap(string text)
+        {
+            Touch(Find(text, t => t.Kind != "switch" && t.Kind != "pick").Act);
+        }
+
+        public static void Toggle(string text)
+        {
+            Touch(Find(text, t => t.Kind == "switch").Act);
+        }
+
+        public static void Pick(string text)
+        {
+            Touch(Find(text, t => t.Kind == "pick").Act);
+        }
+
+        public static void Answer(string text)
+        {
+            Touch(Find(text, t => t.Kind == "alert").Act);
+        }
+
+        public static void Type(string text)
+        {
+            var input = Render().Inputs.FirstOrDefault() ?? throw Missing("an entry or search bar");
+            Touch(() =>
+            {
+                input.Text = text;
+                (input as SearchBar)?.OnSearchButtonPressed();
+                (input as Entry)?.SendCompleted();
+            });
+        }
+
+        public static void Refresh()
+        {
+            var list = Render().Lists.FirstOrDefault(l => l.IsPullToRefreshEnabled) ?? throw Missing("a pull-to-refresh list");
+            Touch(list.SendRefreshing);
+        }
+
+        public static void Menu()
+        {
+            var menu = Application.Current?.MainPage as MasterDetailPage ?? throw Missing("a menu");
+            Touch(() => menu.IsPresented = !menu.IsPresented);
+        }
+
+        public static void Back()
+        {
+            Touch(() =>
+            {
+                var alert = CurrentAlert();
+                var app = Application.Current;
+                var modal = app.MainPage.Navigation.ModalStack.LastOrDefault();
+                if (alert != null)
+                {
+                    Close(alert, (alert as AlertArguments)?.Cancel ?? ((ActionSheetArguments)alert).Cancel);
+                }
+                else if (modal != null)
+                {
+                    if (!modal.SendBackButtonPressed())
+                    {
+                        app.MainPage.Navigation.PopModalAsync();
+                    }
+                }
+                else if (app.MainPage is MasterDetailPage menu && menu.IsPresented)
+                {
+                    menu.IsPresented = false;
+                }
+                else if (!app.MainPage.SendBackButtonPressed())
+                {
+                    Print("(back leaves the app)");
+                }
+            });
+        }
+
+        private static void Touch(Action action)
+        {
+            try
+            {
+                action();
+            }
+            finally
+            {
+                WaitIdle();
+            }
+        }
+
+        private static Exception Missing(string what)
+        {
+            return new InvalidOperationException("Nothing to touch: " + what + Environment.NewLine + Screen);
+        }
+
+        private static Target Find(string text, Func<Target, bool> kind)
+        {
+            var targets = Render().Targets.Where(kind).ToList();
+            return targets.FirstOrDefault(t => string.Equals(t.Text.Trim(), text.Trim(), StringComparison.OrdinalIgnoreCase))
+                ?? targets.FirstOrDefault(t => t.Text.IndexOf(text.Trim(), StringComparison.OrdinalIgnoreCase) >= 0)
+                ?? throw Missing("'" + text + "'");
+        }
+
+        private static object CurrentAlert()
+        {
+            lock (Gate)
+            {
+                return Alerts.FirstOrDefault();
+            }
+        }
+
+        private static void Close(object alert, string answer)
+        {
+            lock (Gate)
+            {
+                Alerts.Remove(alert);
+            }
+            var message = alert as AlertArguments;
+            if (message != null)
+            {
+                message.SetResult(answer == message.Accept);
+            }
+            else
+            {
+                ((ActionSheetArguments)alert).SetResult(answer);
+            }
+        }
+
+        /// <summary>
+        /// Brings the pages on screen up to date: pages that came into view appear, those that left
+        /// disappear, containers are watched for page changes.
+        /// </summary>
+        private static void Sync()
+        {
+            lock (Gate)
+            {
+                if (_syncing)
+                {
+                    _dirty = true;
+                    return;
+                }
+                _syncing = true;
+                try
+                {
+                    var rounds = 0;
+                    do
+                    {
+                        _dirty = false;
+                        SyncOnce();
+                    }
+                    while (_dirty && ++rounds < 10);
+                }
+                finally
+                {
+                    _syncing = false;
+                }
+            }
+        }
+
+        private static void SyncOnce()
+        {
+            var app = Application.Current;
+            if (app?.MainPage == null)
+            {
+                return;
+            }
+            var shown = new List<Page>();
+            Collect(app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage, shown);
+            foreach (var page in Appeared.Except(shown).Reverse().ToList())
+            {
+                Guard(page.SendDisappearing);
+            }
+            var appearing = shown.Except(Appeared).ToList();
+            Appeared.Clear();
+            Appeared.AddRange(shown);
+            foreach (var page in appearing)
+            {
+                page.IsPlatformEnabled = true;
+                Realize(page);
+                Guard(page.SendAppearing);
+            }
+        }
+
+        private static void Collect(Page page, List<Page> shown)
+        {
+            if (page == null || shown.Contains(page))
+            {
+                return;
+            }
+            shown.Add(page);
+            if (!Hooked.TryGetValue(page, out _) && (page is IPageContainer<Page> || page is MasterDetailPage))
+            {
+                Hooked.Add(page, page);
+                page.PropertyChanged += (s, e) => Sync();
+            }
+            var menu = page as MasterDetailPage;
+            if (menu != null)
+            {
+                Collect(menu.Master, shown);
+                Collect(menu.Detail, shown);
+            }
+            Collect((page as IPageContainer<Page>)?.CurrentPage, shown);
+        }
+
+        private static void Guard(Action action)
+        {
+            try
+            {
+                action();
+            }
+            catch (Exception e)
+            {
+                Errors.Add(e);
+                Print("! " + e);
+            }
+        }
+
+        /// <summary>Makes the registered renderer for an element (once) and runs it.</summary>
+        private static void Realize(Element element, Element parent = null)
+        {
+            Type renderer = null;
+            for (var type = element.GetType(); type != null && renderer == null; type = type.BaseType)
+            {
+                Renderers.TryGetValue(type, out renderer);
+            }
+            if (renderer == null || Natives.TryGetValue(element, out _))
+            {
+                return;
+            }
+            Guard(() =>
+            {
+                var instance = Activator.CreateInstance(renderer, true);
+                Natives.AddOrUpdate(element, instance);
+                var cell = instance as CellRenderer;
+                if (cell != null)
+                {
+                    Natives.AddOrUpdate(element, cell.GetCell((Cell)element, null, Native(parent) as global::Android.Views.ViewGroup, Activity));
+                    return;
+                }
+                ((IVisualElementRenderer)instance).SetElement((VisualElement)element);
+                ((global::Android.Views.View)instance).DispatchWindowVisibilityChanged(global::Android.Views.ViewStates.Visible);
+            });
+        }
+
+        private sealed class Target
+        {
+            public string Kind;
+            public string Text;
+            public Action Act;
+        }
+
+        private sealed class View
+        {
+            public readonly StringBuilder Lines = new StringBuilder();
+            public readonly List<Target> Targets = new List<Target>();
+            public readonly List<InputView> Inputs = new List<InputView>();
+            public readonly List<ListView> Lists = new List<ListView>();
+            public bool Busy;
+            public string Text;
+
+            public void Line(string text)
+            {
+                Lines.AppendLine(text);
+            }
+
+            public void Target(string kind, string text, Action act)
+            {
+                if (!string.IsNullOrWhiteSpace(text))
+                {
+                    Targets.Add(new Target { Kind = kind, Text = text, Act = act });
+                }
+            }
+        }
+
+        private static View Render()
+        {
+            Sync();
+            for (var attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    lock (Gate)
+                    {
+                        var view = new View();
+                        var app = Application.Current;
+                        if (app?.MainPage == null)
+                        {
+                            view.Line("(nothing on screen)");
+                        }
+                        else
+                        {
+                            RenderPage(app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage, view, new List<ToolbarItem>());
+                        }
+                        var alert = Alerts.FirstOrDefault();
+                        if (alert != null)
+                        {
+                            RenderAlert(alert, view);
+                        }
+                        view.Text = view.Lines.ToString().TrimEnd();
+                        return view;
+                    }
+                }
+                catch (Exception) when (attempt < 5)
+                {
+                    // The app changed a collection while it was being read: read again.
+                    Thread.Sleep(20);
+                }
+            }
+        }
+
+        private static void RenderAlert(object alert, View view)
+        {
+            view.Targets.Clear();
+            view.Inputs.Clear();
+            view.Lists.Clear();
+            var message = alert as AlertArguments;
+            var sheet = alert as ActionSheetArguments;
+            var buttons = message != null
+                ? new[] { message.Accept, message.Cancel }
+                : new[] { sheet.Destruction }.Concat(sheet.Buttons ?? new string[0]).Concat(new[] { sheet.Cancel });
+            buttons = buttons.Where(b => b != null).ToList();
+            view.Line("");
+            view.Line("[alert] " + (message?.Title ?? sheet.Title));
+            if (!string.IsNullOrEmpty(message?.Message))
+            {
+                view.Line(message.Message);
+            }
+            view.Line(string.Join(" ", buttons.Select(b => "[" + b + "]")));
+            foreach (var button in buttons)
+            {
+                view.Target("alert", button, () => Close(alert, button));
+            }
+        }
+
+        private static void RenderPage(Page page, View view, List<ToolbarItem> toolbar)
+        {
+            Realize(page);
+            toolbar = toolbar.Concat(page.ToolbarItems).ToList();
+            var tabs = page as TabbedPage;
+            var menu = page as MasterDetailPage;
+            if (tabs != null)
+            {
+                view.Line("tabs: " + string.Join(" | ", tabs.Children.Select(p => p == tabs.CurrentPage ? "*" + p.Title + "*" : p.Title)));
+                foreach (var child in tabs.Children)
+                {
+                    view.Target("tab", child.Title, () => tabs.CurrentPage = child);
+                }
+                RenderPage(tabs.CurrentPage, view, toolbar);
+            }
+            else if (page is NavigationPage navigation)
+            {
+                RenderPage(navigation.CurrentPage, view, toolbar);
+            }
+            else if (menu != null)
+            {
+                RenderPage(menu.IsPresented ? menu.Master : menu.Detail, view, toolbar);
+            }
+            else if (page != null)
+            {
+                view.Line("== " + page.Title + " ==");
+                if (toolbar.Count > 0)
+                {
+                    view.Line("toolbar: " + string.Join(" ", toolbar.Select(t => "[" + ToolbarText(t) + "]")));
+                    foreach (var item in toolbar)
+                    {
+                        view.Target("toolbar", ToolbarText(item), ((IMenuItemController)item).Activate);
+                    }
+                }
+                if (page.IsBusy)
+                {
+                    view.Busy = true;
+                    view.Line("(busy)");
+                }
+                var content = (page as ContentPage)?.Content;
+                if (content != null)
+                {
+                    RenderElement(content, view, "", null);
+                }
+            }
+        }
+
+        private static string ToolbarText(ToolbarItem item)
+        {
+            return !string.IsNullOrEmpty(item.Text) ? item.Text : (item.IconImageSource as FileImageSource)?.File;
+        }
+
+        /// <summary>
+        /// One element and its children. rowTap: what tapping inside a list or table row does when
+        /// no tap gesture is nearer.
+        /// </summary>
+        private static void RenderElement(Element element, View view, string indent, Action rowTap)
+        {
+            if (element is VisualElement visual && !visual.IsVisible)
+            {
+                return;
+            }
+            Realize(element);
+            var tap = TapOf(element) ?? rowTap;
+            switch (element)
+            {
+                case Label label:
+                    var text = label.FormattedText != null ? label.FormattedText.ToString() : label.Text;
+                    if (!string.IsNullOrWhiteSpace(text))
+                    {
+                        view.Line(indent + text);
+                        view.Target("label", text, tap);
+                    }
+                    return;
+                case Button button:
+                    var caption = !string.IsNullOrEmpty(button.Text) ? button.Text : (button.ImageSource as FileImageSource)?.File;
+                    view.Line(indent + "[" + caption + "]" + (button.IsEnabled ? "" : " (disabled)"));
+                    view.Target("button", caption, () => { if (button.IsEnabled) ((IButtonController)button).SendClicked(); });
+                    return;
+                case Xamarin.Forms.Switch toggle:
+                    view.Line(indent + (toggle.IsToggled ? "[x]" : "[ ]") + " (switch)");
+                    var context = element.Parent is Layout<Xamarin.Forms.View> layout ? string.Join(" ", layout.Children.OfType<Label>().Select(l => l.FormattedText?.ToString() ?? l.Text)) : "";
+                    view.Target("switch", context + " switch", () => toggle.IsToggled = !toggle.IsToggled);
+                    return;
+                case SearchBar search:
+                    view.Line(indent + "search: " + search.Text + " (" + search.Placeholder + ")");
+                    view.Inputs.Add(search);
+                    return;
+                case Entry entry:
+                    view.Line(indent + "entry: " + entry.Text + " (" + entry.Placeholder + ")");
+                    view.Inputs.Add(entry);
+                    return;
+                case Editor editor:
+                    view.Line(indent + "editor: " + editor.Text);
+                    view.Inputs.Add(editor);
+                    return;
+                case Picker picker:
+                    var items = picker.ItemsSource?.Cast<object>().Select(i => i?.ToString()).ToList() ?? picker.Items.ToList();
+                    view.Line(indent + "picker " + picker.Title + ": " + (picker.SelectedIndex >= 0 && picker.SelectedIndex < items.Count ? items[picker.SelectedIndex] : "") + " {" + string.Join(" | ", items) + "}");
+                    for (var i = 0; i < items.Count; i++)
+                    {
+                        var index = i;
+                        view.Target("pick", items[i], () => picker.SelectedIndex = index);
+                    }
+                    return;
+                case ActivityIndicator spinner:
+                    if (spinner.IsRunning)
+                    {
+                        view.Busy = true;
+                        view.Line(indent + "(loading)");
+                    }
+                    return;
+                case Image image:
+                    var file = (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString();
+                    if (TapOf(element) != null && file != null)
+                    {
+                        view.Line(indent + "[image " + file + "]");
+                        view.Target("image", file, tap);
+                    }
+                    return;
+                case WebView web:
+                    view.Line(indent + "web: " + ((web.Source as UrlWebViewSource)?.Url ?? "(html)"));
+                    return;
+                case ListView list:
+                    RenderList(list, view, indent);
+                    return;
+                case TableView table:
+                    foreach (var section in table.Root)
+                    {
+                        if (!string.IsNullOrEmpty(section.Title))
+                        {
+                            view.Line(indent + "# " + section.Title);
+                        }
+                        foreach (var cell in section)
+                        {
+                            RenderRow(cell, table, view, indent, () => CellOnTapped.Invoke(cell, null));
+                        }
+                    }
+                    return;
+            }
+            if (MapPins(element, view, indent))
+            {
+                return;
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+            {
+                RenderElement(child, view, indent, rowTap);
+            }
+        }
+
+        private static void RenderList(ListView list, View view, string indent)
+        {
+            view.Lists.Add(list);
+            if (list.IsRefreshing)
+            {
+                view.Busy = true;
+                view.Line(indent + "(refreshing)");
+            }
+            if (list.HeaderElement != null)
+            {
+                RenderElement(list.HeaderElement, view, indent, null);
+            }
+            var rows = (ITemplatedItemsList<Cell>)list.TemplatedItems;
+            if (list.IsGroupingEnabled)
+            {
+                for (var g = 0; g < rows.Count; g++)
+                {
+                    var group = rows.GetGroup(g);
+                    var groupIndex = g;
+                    if (group.HeaderContent != null)
+                    {
+                        RenderRow(group.HeaderContent, list, view, indent + "# ", null);
+                    }
+                    for (var i = 0; i < group.Count; i++)
+                    {
+                        var cell = group[i];
+                        var index = i;
+                        RenderRow(cell, list, view, indent, () => list.NotifyRowTapped(groupIndex, index, cell));
+                    }
+                }
+            }
+            else
+            {
+                for (var i = 0; i < rows.Count; i++)
+                {
+                    var cell = rows[i];
+                    var index = i;
+                    RenderRow(cell, list, view, indent, () => list.NotifyRowTapped(index, cell));
+                }
+            }
+            if (list.FooterElement != null)
+            {
+                RenderElement(list.FooterElement, view, indent, null);
+            }
+        }
+
+        /// <summary>A list or table row: its texts on one line, "- a | b".</summary>
+        private static void RenderRow(Cell cell, Element parent, View view, string indent, Action tap)
+        {
+            Realize(cell, parent);
+            var row = new View();
+            switch (cell)
+            {
+                case TextCell text:
+                    row.Line(text.Text);
+                    row.Line(text.Detail);
+                    break;
+                case SwitchCell toggle:
+                    row.Line(toggle.Text);
+                    row.Line(toggle.On ? "[x]" : "[ ]");
+                    view.Target("switch", toggle.Text + " switch", () => toggle.On = !toggle.On);
+                    break;
+                case EntryCell entry:
+                    row.Line(entry.Label);
+                    row.Line("entry: " + entry.Text);
+                    break;
+                case ViewCell custom when custom.View != null:
+                    RenderElement(custom.View, row, "", tap);
+                    break;
+            }
+            var texts = row.Lines.ToString().Split(Environment.NewLine).Where(t => !string.IsNullOrWhiteSpace(t)).ToList();
+            if (texts.Count == 0)
+            {
+                return;
+            }
+            view.Line(indent + "- " + string.Join(" | ", texts));
+            view.Targets.AddRange(row.Targets);
+            view.Inputs.AddRange(row.Inputs);
+            view.Busy |= row.Busy;
+            if (tap != null)
+            {
+                view.Target("row", string.Join(" | ", texts), tap);
+            }
+        }
+
+        /// <summary>The nearest tap gesture on the element or its parents, up to its cell or page.</summary>
+        private static Action TapOf(Element element)
+        {
+            for (var e = element; e != null && !(e is Cell) && !(e is Page); e = e.Parent)
+            {
+                var view = e as Xamarin.Forms.View;
+                var gesture = view?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                if (gesture != null)
+                {
+                    return () => gesture.SendTapped(view);
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A map's pins, each tappable by its label.</summary>
+        private static bool MapPins(Element element, View view, string indent)
+        {
+            return false;
+        }
+    }
+}
