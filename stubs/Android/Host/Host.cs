@@ -581,10 +581,13 @@ namespace Stubs
                         }
                     }
                     return;
-            }
-            if (MapPins(element, view, indent))
-            {
-                return;
+                case Xamarin.Forms.Maps.Map map:
+                    foreach (var pin in map.Pins.ToList())
+                    {
+                        view.Line(indent + "pin: " + pin.Label + (string.IsNullOrEmpty(pin.Address) ? "" : " (" + pin.Address + ")"));
+                        view.Target("pin", pin.Label, pin.SendTap);
+                    }
+                    return;
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
             {
@@ -690,12 +693,6 @@ namespace Stubs
                 }
             }
             return null;
-        }
-
-        /// <summary>A map's pins, each tappable by its label.</summary>
-        private static bool MapPins(Element element, View view, string indent)
-        {
-            return false;
         }
     }
 }
