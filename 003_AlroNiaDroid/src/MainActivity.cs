@@ -8,11 +8,9 @@ namespace AlroNia.Droid
     using Core;
     using Core.Configuration;
     using Core.Managers;
-    using Core.NLog;
     using Core.Repositories;
     using iBeaconNotifiers;
     using InAppAnalytics;
-    using Managers;
     using Services;
     using XLabs.Forms;
     using XLabs.Ioc;

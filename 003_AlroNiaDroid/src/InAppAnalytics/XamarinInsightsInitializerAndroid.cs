@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Dependency(typeof(AlroNia.Droid.InAppAnalytics.XamarinInsightsInitializerAndroid))]
 namespace AlroNia.Droid.InAppAnalytics
 {
     using Android.App;

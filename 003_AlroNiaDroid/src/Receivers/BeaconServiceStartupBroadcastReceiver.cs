@@ -4,7 +4,6 @@ namespace AlroNia.Droid.Receivers
     using Android.App;
     using Android.Content;
     using Core.Helpers;
-    using Core.NLog;
     using Core.Repositories;
     using Services;
 

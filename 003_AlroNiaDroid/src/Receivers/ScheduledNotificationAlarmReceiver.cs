@@ -3,7 +3,6 @@ namespace AlroNia.Droid.Receivers
     using Android.App;
     using Android.Content;
     using Core.Helpers;
-    using Managers;
 
     /// <summary>This BroadcastReceiver is responds to the ScheduledNotificationAlarm Intents.</summary>
     [BroadcastReceiver(Exported = false)]

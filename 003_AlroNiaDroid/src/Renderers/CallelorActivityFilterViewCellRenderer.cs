@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.ActivityFilterViewCell), typeof(AlroNia.Droid.Renderers.CallelorActivityFilterViewCellRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Content;

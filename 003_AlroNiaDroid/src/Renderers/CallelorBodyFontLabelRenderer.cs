@@ -1,7 +1,7 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.CALLELORBodyFontLabel), typeof(AlroNia.Droid.Renderers.CallelorBodyFontLabelRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;
-    using Labels;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
 

@@ -1,7 +1,7 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.CALLELORMainFontLabel), typeof(AlroNia.Droid.Renderers.CallelorMainFontLabelRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;
-    using Labels;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
 

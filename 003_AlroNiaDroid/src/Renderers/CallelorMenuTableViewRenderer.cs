@@ -1,9 +1,9 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.CallelorMenuTableView), typeof(AlroNia.Droid.Renderers.CallelorMenuTableViewRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;
     using Android.Graphics.Drawables;
     using Android.Widget;
-    using Tables;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
 

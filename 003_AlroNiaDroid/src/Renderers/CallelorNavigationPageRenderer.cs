@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Pages.CallelorNavigationPage), typeof(AlroNia.Droid.Renderers.CallelorNavigationPageRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics.Drawables;

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.CallelorSwitch), typeof(AlroNia.Droid.Renderers.CallelorSwitchRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics.Drawables;

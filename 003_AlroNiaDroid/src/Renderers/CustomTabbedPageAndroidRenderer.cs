@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.TabbedPage), typeof(AlroNia.Droid.Renderers.CustomTabbedPageAndroidRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.App;

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.TextCell), typeof(AlroNia.Droid.Renderers.EmptyTextCellRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Content;

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(XLabs.Forms.Controls.ImageButton), typeof(AlroNia.Droid.Renderers.ImageButttonAndroidRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;

@@ -1,7 +1,7 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.NittiRalrilioLightFontLabel), typeof(AlroNia.Droid.Renderers.NittiRalrilioLightFontLabelRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;
-    using Labels;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
 

@@ -1,7 +1,7 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.NittiRalrilioBoldFontLabel), typeof(AlroNia.Droid.Renderers.NittieRalrilioBoldFontLabelRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;
-    using Labels;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
 

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Pages.TIENavigationPage), typeof(AlroNia.Droid.Renderers.TieNavigationPageRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using ActionBar = Android.App.ActionBar;

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.TieSwitch), typeof(AlroNia.Droid.Renderers.TieSwitchRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics.Drawables;

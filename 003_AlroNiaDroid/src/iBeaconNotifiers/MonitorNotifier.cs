@@ -3,7 +3,6 @@ namespace AlroNia.Droid.iBeaconNotifiers
     using System;
     using AltBeaconOrg.BoundBeacon;
     using Core.Managers;
-    using Core.NLog;
 
     /// <summary>
     /// Receives AltBeacon region callbacks and forwards enter and exit events to the smart spaces
