@@ -47,6 +47,7 @@ namespace Android.App
     public partial class Activity : Context
     {
         private ActionBar _actionBar;
+        private bool _stopped;
 
         public Intent Intent { get; set; }
 
@@ -85,11 +86,17 @@ namespace Android.App
         {
             OnPause();
             OnStop();
+            _stopped = true;
         }
 
-        /// <summary>Host: the activity comes back to the front.</summary>
+        /// <summary>Host: the activity comes back to the front (from the background, where it goes first if it is not there).</summary>
         public void Resume()
         {
+            if (!_stopped)
+            {
+                Pause();
+            }
+            _stopped = false;
             OnRestart();
             OnStart();
             OnResume();

@@ -85,8 +85,8 @@ namespace Stubs
             if (!Hooked.TryGetValue(Gate, out _))
             {
                 Hooked.Add(Gate, Gate);
-                MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) => { lock (Gate) Alerts.Add(args); });
-                MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) => { lock (Gate) Alerts.Add(args); });
+                MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
+                MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
             }
             Sync();
         }
@@ -213,7 +213,7 @@ namespace Stubs
 
         private static object CurrentAlert()
         {
-            lock (Gate)
+            lock (Alerts)
             {
                 return Alerts.FirstOrDefault();
             }
@@ -221,7 +221,7 @@ namespace Stubs
 
         private static void Close(object alert, string answer)
         {
-            lock (Gate)
+            lock (Alerts)
             {
                 Alerts.Remove(alert);
             }
@@ -401,7 +401,7 @@ namespace Stubs
                         {
                             RenderPage(app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage, view, new List<ToolbarItem>());
                         }
-                        var alert = Alerts.FirstOrDefault();
+                        var alert = CurrentAlert();
                         if (alert != null)
                         {
                             RenderAlert(alert, view);
