@@ -57,10 +57,11 @@ namespace Android.Content
             running.OnStartCommand(service, 0, ++_lastStartId);
         }
 
-        /// <summary>Delivers the intent to a new instance of each receiver it names or whose [IntentFilter] has its action.</summary>
+        /// <summary>Delivers the intent to a new instance of each receiver (in the apps, which reference Android) it names or whose [IntentFilter] has its action.</summary>
         public void SendBroadcast(Intent intent)
         {
-            var receivers = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => a.GetTypes())
+            var android = typeof(BroadcastReceiver).Assembly.GetName().Name;
+            var receivers = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == android)).SelectMany(a => a.GetTypes())
                 .Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract)
                 .Where(t => t == intent.Component || (intent.Component == null && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action))));
             foreach (var receiver in receivers.ToList())
