@@ -83,7 +83,7 @@ namespace Xamarin.Forms.Platform.Android
 
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException();
+            return new AppStore();
         }
 
         public void OpenUriAction(Uri uri)
@@ -110,6 +110,46 @@ namespace Xamarin.Forms.Platform.Android
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint)
         {
             return new SizeRequest(new Size(Math.Min(widthConstraint, 100), 20));
+        }
+    }
+
+    /// <summary>The app's store (Forms keeps its image cache there): the app's files folder.</summary>
+    internal sealed class AppStore : IIsolatedStorageFile
+    {
+        private static string Full(string path)
+        {
+            return Path.Combine(Stubs.AppFolder.Path, path);
+        }
+
+        public Task CreateDirectoryAsync(string path)
+        {
+            Directory.CreateDirectory(Full(path));
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> GetDirectoryExistsAsync(string path)
+        {
+            return Task.FromResult(Directory.Exists(Full(path)));
+        }
+
+        public Task<bool> GetFileExistsAsync(string path)
+        {
+            return Task.FromResult(File.Exists(Full(path)));
+        }
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path)
+        {
+            return Task.FromResult(new DateTimeOffset(File.GetLastWriteTime(Full(path))));
+        }
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access)
+        {
+            return Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+        }
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share)
+        {
+            return Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
         }
     }
 

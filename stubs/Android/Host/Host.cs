@@ -467,7 +467,10 @@ namespace Stubs
             }
             else if (page != null)
             {
-                view.Line("== " + page.Title + " ==");
+                if (!string.IsNullOrEmpty(page.Title))
+                {
+                    view.Line("== " + page.Title + " ==");
+                }
                 if (toolbar.Count > 0)
                 {
                     view.Line("toolbar: " + string.Join(" ", toolbar.Select(t => "[" + ToolbarText(t) + "]")));
@@ -556,7 +559,8 @@ namespace Stubs
                     return;
                 case Image image:
                     var file = (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString();
-                    if (TapOf(element) != null && file != null)
+                    var owner = TapOwner(element);
+                    if (file != null && owner != null && (owner == element || !HasText(owner)))
                     {
                         view.Line(indent + "[image " + file + "]");
                         view.Target("image", file, tap);
@@ -683,16 +687,29 @@ namespace Stubs
         /// <summary>The nearest tap gesture on the element or its parents, up to its cell or page.</summary>
         private static Action TapOf(Element element)
         {
+            var owner = TapOwner(element);
+            var gesture = owner?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+            return gesture == null ? (Action)null : () => gesture.SendTapped(owner);
+        }
+
+        private static Xamarin.Forms.View TapOwner(Element element)
+        {
             for (var e = element; e != null && !(e is Cell) && !(e is Page); e = e.Parent)
             {
-                var view = e as Xamarin.Forms.View;
-                var gesture = view?.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
-                if (gesture != null)
+                if (e is Xamarin.Forms.View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                 {
-                    return () => gesture.SendTapped(view);
+                    return view;
                 }
             }
             return null;
+        }
+
+        /// <summary>Whether a label with text shows inside the element (an image in it is then not listed).</summary>
+        private static bool HasText(Element element)
+        {
+            var label = element as Label;
+            return label != null ? !string.IsNullOrWhiteSpace(label.FormattedText?.ToString() ?? label.Text)
+                : ((IElementController)element).LogicalChildren.Any(HasText);
         }
     }
 }
