@@ -18,8 +18,12 @@ namespace AlroNia.Core.ViewModels
             _repositoriesContainer = repositoriesContainer;
             OfferViewModels = new ObservableCollection<OfferViewModel>();
 
-            // Reloads the offers after every site sync.
+            // Reloads the offers after every site sync, from the list or from the map.
             MessagingCenter.Subscribe<SitesViewModel>(this, "DidSyncSites", async sender =>
+            {
+                await LoadLocalOffers();
+            });
+            MessagingCenter.Subscribe<SitesBaseViewModel>(this, "DidSyncSites", async sender =>
             {
                 await LoadLocalOffers();
             });

@@ -156,7 +156,7 @@ namespace AlroNia.Core.ViewModels
             // property change notifications and the reload command.
             await _sitesManager.SyncSites().ConfigureAwait(false);
             await LoadLocalSites();
-            MessagingCenter.Send(new SitesViewModel(_sitesManager), "DidSyncSites");
+            MessagingCenter.Send<SitesBaseViewModel>(this, "DidSyncSites");
         }
 
         public override void FilterSitesIfNeeded()
