@@ -186,14 +186,22 @@ namespace Stubs
             });
         }
 
+        /// <summary>
+        /// Runs a touch, then waits for the app. Forms continues some of its own work (closing a
+        /// modal page on back) on the current synchronization context: a touch has the thread
+        /// pool's.
+        /// </summary>
         private static void Touch(Action action)
         {
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context ?? new SynchronizationContext());
             try
             {
                 action();
             }
             finally
             {
+                SynchronizationContext.SetSynchronizationContext(context);
                 WaitIdle();
             }
         }
@@ -581,7 +589,7 @@ namespace Stubs
                         }
                         foreach (var cell in section)
                         {
-                            RenderRow(cell, table, view, indent, () => CellOnTapped.Invoke(cell, null));
+                            RenderRow(cell, table, view, indent + "- ", () => CellOnTapped.Invoke(cell, null));
                         }
                     }
                     return;
@@ -626,7 +634,7 @@ namespace Stubs
                     {
                         var cell = group[i];
                         var index = i;
-                        RenderRow(cell, list, view, indent, () => list.NotifyRowTapped(groupIndex, index, cell));
+                        RenderRow(cell, list, view, indent + "- ", () => list.NotifyRowTapped(groupIndex, index, cell));
                     }
                 }
             }
@@ -636,7 +644,7 @@ namespace Stubs
                 {
                     var cell = rows[i];
                     var index = i;
-                    RenderRow(cell, list, view, indent, () => list.NotifyRowTapped(index, cell));
+                    RenderRow(cell, list, view, indent + "- ", () => list.NotifyRowTapped(index, cell));
                 }
             }
             if (list.FooterElement != null)
@@ -646,7 +654,7 @@ namespace Stubs
         }
 
         /// <summary>A list or table row: its texts on one line, "- a | b".</summary>
-        private static void RenderRow(Cell cell, Element parent, View view, string indent, Action tap)
+        private static void RenderRow(Cell cell, Element parent, View view, string bullet, Action tap)
         {
             Realize(cell, parent);
             var row = new View();
@@ -674,7 +682,7 @@ namespace Stubs
             {
                 return;
             }
-            view.Line(indent + "- " + string.Join(" | ", texts));
+            view.Line(bullet + string.Join(" | ", texts));
             view.Targets.AddRange(row.Targets);
             view.Inputs.AddRange(row.Inputs);
             view.Busy |= row.Busy;
