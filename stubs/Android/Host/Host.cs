@@ -75,6 +75,10 @@ namespace Stubs
         internal static void Show(global::Android.App.Activity activity, Application app)
         {
             Activity = activity;
+            lock (Alerts)
+            {
+                Alerts.Clear();
+            }
             if (!Hooked.TryGetValue(app, out _))
             {
                 Hooked.Add(app, app);
