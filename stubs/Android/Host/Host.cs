@@ -27,7 +27,6 @@ namespace Stubs
 {
     using System;
     using System.Collections.Generic;
-    using System.ComponentModel;
     using System.Diagnostics;
     using System.Linq;
     using System.Reflection;
@@ -49,6 +48,13 @@ namespace Stubs
         private static bool _syncing;
         private static bool _dirty;
         private static string _printed;
+
+        /// <summary>Page.DisplayAlert and DisplayActionSheet reach the platform as messages.</summary>
+        static Host()
+        {
+            MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
+        }
 
         /// <summary>Element type -> renderer type, from [assembly: ExportRenderer].</summary>
         internal static readonly Dictionary<Type, Type> Renderers = new Dictionary<Type, Type>();
@@ -85,12 +91,6 @@ namespace Stubs
                 app.PropertyChanged += (s, e) => { if (e.PropertyName == "MainPage") Sync(); };
                 app.ModalPushed += (s, e) => Sync();
                 app.ModalPopped += (s, e) => Sync();
-            }
-            if (!Hooked.TryGetValue(Gate, out _))
-            {
-                Hooked.Add(Gate, Gate);
-                MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
-                MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
             }
             Sync();
         }
@@ -371,7 +371,7 @@ namespace Stubs
             public Action Act;
         }
 
-        private sealed class View
+        private sealed class Shot
         {
             public readonly StringBuilder Lines = new StringBuilder();
             public readonly List<Target> Targets = new List<Target>();
@@ -394,7 +394,7 @@ namespace Stubs
             }
         }
 
-        private static View Render()
+        private static Shot Render()
         {
             Sync();
             for (var attempt = 0; ; attempt++)
@@ -403,23 +403,23 @@ namespace Stubs
                 {
                     lock (Gate)
                     {
-                        var view = new View();
+                        var shot = new Shot();
                         var app = Application.Current;
                         if (app?.MainPage == null)
                         {
-                            view.Line("(nothing on screen)");
+                            shot.Line("(nothing on screen)");
                         }
                         else
                         {
-                            RenderPage(app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage, view, new List<ToolbarItem>());
+                            RenderPage(app.MainPage.Navigation.ModalStack.LastOrDefault() ?? app.MainPage, shot, new List<ToolbarItem>());
                         }
                         var alert = CurrentAlert();
                         if (alert != null)
                         {
-                            RenderAlert(alert, view);
+                            RenderAlert(alert, shot);
                         }
-                        view.Text = view.Lines.ToString().TrimEnd();
-                        return view;
+                        shot.Text = shot.Lines.ToString().TrimEnd();
+                        return shot;
                     }
                 }
                 catch (Exception) when (attempt < 5)
@@ -430,31 +430,31 @@ namespace Stubs
             }
         }
 
-        private static void RenderAlert(object alert, View view)
+        private static void RenderAlert(object alert, Shot shot)
         {
-            view.Targets.Clear();
-            view.Inputs.Clear();
-            view.Lists.Clear();
+            shot.Targets.Clear();
+            shot.Inputs.Clear();
+            shot.Lists.Clear();
             var message = alert as AlertArguments;
             var sheet = alert as ActionSheetArguments;
             var buttons = message != null
                 ? new[] { message.Accept, message.Cancel }
                 : new[] { sheet.Destruction }.Concat(sheet.Buttons ?? new string[0]).Concat(new[] { sheet.Cancel });
             buttons = buttons.Where(b => b != null).ToList();
-            view.Line("");
-            view.Line("[alert] " + (message?.Title ?? sheet.Title));
+            shot.Line("");
+            shot.Line("[alert] " + (message?.Title ?? sheet.Title));
             if (!string.IsNullOrEmpty(message?.Message))
             {
-                view.Line(message.Message);
+                shot.Line(message.Message);
             }
-            view.Line(string.Join(" ", buttons.Select(b => "[" + b + "]")));
+            shot.Line(string.Join(" ", buttons.Select(b => "[" + b + "]")));
             foreach (var button in buttons)
             {
-                view.Target("alert", button, () => Close(alert, button));
+                shot.Target("alert", button, () => Close(alert, button));
             }
         }
 
-        private static void RenderPage(Page page, View view, List<ToolbarItem> toolbar)
+        private static void RenderPage(Page page, Shot shot, List<ToolbarItem> toolbar)
         {
             Realize(page);
             toolbar = toolbar.Concat(page.ToolbarItems).ToList();
@@ -462,44 +462,44 @@ namespace Stubs
             var menu = page as MasterDetailPage;
             if (tabs != null)
             {
-                view.Line("tabs: " + string.Join(" | ", tabs.Children.Select(p => p == tabs.CurrentPage ? "*" + p.Title + "*" : p.Title)));
+                shot.Line("tabs: " + string.Join(" | ", tabs.Children.Select(p => p == tabs.CurrentPage ? "*" + p.Title + "*" : p.Title)));
                 foreach (var child in tabs.Children)
                 {
-                    view.Target("tab", child.Title, () => tabs.CurrentPage = child);
+                    shot.Target("tab", child.Title, () => tabs.CurrentPage = child);
                 }
-                RenderPage(tabs.CurrentPage, view, toolbar);
+                RenderPage(tabs.CurrentPage, shot, toolbar);
             }
             else if (page is NavigationPage navigation)
             {
-                RenderPage(navigation.CurrentPage, view, toolbar);
+                RenderPage(navigation.CurrentPage, shot, toolbar);
             }
             else if (menu != null)
             {
-                RenderPage(menu.IsPresented ? menu.Master : menu.Detail, view, toolbar);
+                RenderPage(menu.IsPresented ? menu.Master : menu.Detail, shot, toolbar);
             }
             else if (page != null)
             {
                 if (!string.IsNullOrEmpty(page.Title))
                 {
-                    view.Line("== " + page.Title + " ==");
+                    shot.Line("== " + page.Title + " ==");
                 }
                 if (toolbar.Count > 0)
                 {
-                    view.Line("toolbar: " + string.Join(" ", toolbar.Select(t => "[" + ToolbarText(t) + "]")));
+                    shot.Line("toolbar: " + string.Join(" ", toolbar.Select(t => "[" + ToolbarText(t) + "]")));
                     foreach (var item in toolbar)
                     {
-                        view.Target("toolbar", ToolbarText(item), ((IMenuItemController)item).Activate);
+                        shot.Target("toolbar", ToolbarText(item), ((IMenuItemController)item).Activate);
                     }
                 }
                 if (page.IsBusy)
                 {
-                    view.Busy = true;
-                    view.Line("(busy)");
+                    shot.Busy = true;
+                    shot.Line("(busy)");
                 }
                 var content = (page as ContentPage)?.Content;
                 if (content != null)
                 {
-                    RenderElement(content, view, "", null);
+                    RenderElement(content, shot, "", null);
                 }
             }
         }
@@ -513,7 +513,7 @@ namespace Stubs
         /// One element and its children. rowTap: what tapping inside a list or table row does when
         /// no tap gesture is nearer.
         /// </summary>
-        private static void RenderElement(Element element, View view, string indent, Action rowTap)
+        private static void RenderElement(Element element, Shot shot, string indent, Action rowTap)
         {
             if (element is VisualElement visual && !visual.IsVisible)
             {
@@ -527,46 +527,46 @@ namespace Stubs
                     var text = label.FormattedText != null ? label.FormattedText.ToString() : label.Text;
                     if (!string.IsNullOrWhiteSpace(text))
                     {
-                        view.Line(indent + text);
-                        view.Target("label", text, tap);
+                        shot.Line(indent + text);
+                        shot.Target("label", text, tap);
                     }
                     return;
                 case Button button:
                     var caption = !string.IsNullOrEmpty(button.Text) ? button.Text : (button.ImageSource as FileImageSource)?.File;
-                    view.Line(indent + "[" + caption + "]" + (button.IsEnabled ? "" : " (disabled)"));
-                    view.Target("button", caption, () => { if (button.IsEnabled) ((IButtonController)button).SendClicked(); });
+                    shot.Line(indent + "[" + caption + "]" + (button.IsEnabled ? "" : " (disabled)"));
+                    shot.Target("button", caption, () => { if (button.IsEnabled) ((IButtonController)button).SendClicked(); });
                     return;
                 case Xamarin.Forms.Switch toggle:
-                    view.Line(indent + (toggle.IsToggled ? "[x]" : "[ ]") + " (switch)");
-                    var context = element.Parent is Layout<Xamarin.Forms.View> layout ? string.Join(" ", layout.Children.OfType<Label>().Select(l => l.FormattedText?.ToString() ?? l.Text)) : "";
-                    view.Target("switch", context + " switch", () => toggle.IsToggled = !toggle.IsToggled);
+                    shot.Line(indent + (toggle.IsToggled ? "[x]" : "[ ]") + " (switch)");
+                    var context = element.Parent is Layout<View> layout ? string.Join(" ", layout.Children.OfType<Label>().Select(l => l.FormattedText?.ToString() ?? l.Text)) : "";
+                    shot.Target("switch", context + " switch", () => toggle.IsToggled = !toggle.IsToggled);
                     return;
                 case SearchBar search:
-                    view.Line(indent + "search: " + search.Text + " (" + search.Placeholder + ")");
-                    view.Inputs.Add(search);
+                    shot.Line(indent + "search: " + search.Text + " (" + search.Placeholder + ")");
+                    shot.Inputs.Add(search);
                     return;
                 case Entry entry:
-                    view.Line(indent + "entry: " + entry.Text + " (" + entry.Placeholder + ")");
-                    view.Inputs.Add(entry);
+                    shot.Line(indent + "entry: " + entry.Text + " (" + entry.Placeholder + ")");
+                    shot.Inputs.Add(entry);
                     return;
                 case Editor editor:
-                    view.Line(indent + "editor: " + editor.Text);
-                    view.Inputs.Add(editor);
+                    shot.Line(indent + "editor: " + editor.Text);
+                    shot.Inputs.Add(editor);
                     return;
                 case Picker picker:
                     var items = picker.ItemsSource?.Cast<object>().Select(i => i?.ToString()).ToList() ?? picker.Items.ToList();
-                    view.Line(indent + "picker " + picker.Title + ": " + (picker.SelectedIndex >= 0 && picker.SelectedIndex < items.Count ? items[picker.SelectedIndex] : "") + " {" + string.Join(" | ", items) + "}");
+                    shot.Line(indent + "picker " + picker.Title + ": " + (picker.SelectedIndex >= 0 && picker.SelectedIndex < items.Count ? items[picker.SelectedIndex] : "") + " {" + string.Join(" | ", items) + "}");
                     for (var i = 0; i < items.Count; i++)
                     {
                         var index = i;
-                        view.Target("pick", items[i], () => picker.SelectedIndex = index);
+                        shot.Target("pick", items[i], () => picker.SelectedIndex = index);
                     }
                     return;
                 case ActivityIndicator spinner:
                     if (spinner.IsRunning)
                     {
-                        view.Busy = true;
-                        view.Line(indent + "(loading)");
+                        shot.Busy = true;
+                        shot.Line(indent + "(loading)");
                     }
                     return;
                 case Image image:
@@ -574,54 +574,54 @@ namespace Stubs
                     var owner = TapOwner(element);
                     if (file != null && owner != null && (owner == element || !HasText(owner)))
                     {
-                        view.Line(indent + "[image " + file + "]");
-                        view.Target("image", file, tap);
+                        shot.Line(indent + "[image " + file + "]");
+                        shot.Target("image", file, tap);
                     }
                     return;
                 case WebView web:
-                    view.Line(indent + "web: " + ((web.Source as UrlWebViewSource)?.Url ?? "(html)"));
+                    shot.Line(indent + "web: " + ((web.Source as UrlWebViewSource)?.Url ?? "(html)"));
                     return;
                 case ListView list:
-                    RenderList(list, view, indent);
+                    RenderList(list, shot, indent);
                     return;
                 case TableView table:
                     foreach (var section in table.Root)
                     {
                         if (!string.IsNullOrEmpty(section.Title))
                         {
-                            view.Line(indent + "# " + section.Title);
+                            shot.Line(indent + "# " + section.Title);
                         }
                         foreach (var cell in section)
                         {
-                            RenderRow(cell, table, view, indent + "- ", () => CellOnTapped.Invoke(cell, null));
+                            RenderRow(cell, table, shot, indent + "- ", () => CellOnTapped.Invoke(cell, null));
                         }
                     }
                     return;
                 case Xamarin.Forms.Maps.Map map:
                     foreach (var pin in map.Pins.ToList())
                     {
-                        view.Line(indent + "pin: " + pin.Label + (string.IsNullOrEmpty(pin.Address) ? "" : " (" + pin.Address + ")"));
-                        view.Target("pin", pin.Label, pin.SendTap);
+                        shot.Line(indent + "pin: " + pin.Label + (string.IsNullOrEmpty(pin.Address) ? "" : " (" + pin.Address + ")"));
+                        shot.Target("pin", pin.Label, pin.SendTap);
                     }
                     return;
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
             {
-                RenderElement(child, view, indent, rowTap);
+                RenderElement(child, shot, indent, rowTap);
             }
         }
 
-        private static void RenderList(ListView list, View view, string indent)
+        private static void RenderList(ListView list, Shot shot, string indent)
         {
-            view.Lists.Add(list);
+            shot.Lists.Add(list);
             if (list.IsRefreshing)
             {
-                view.Busy = true;
-                view.Line(indent + "(refreshing)");
+                shot.Busy = true;
+                shot.Line(indent + "(refreshing)");
             }
             if (list.HeaderElement != null)
             {
-                RenderElement(list.HeaderElement, view, indent, null);
+                RenderElement(list.HeaderElement, shot, indent, null);
             }
             var rows = (ITemplatedItemsList<Cell>)list.TemplatedItems;
             if (list.IsGroupingEnabled)
@@ -632,13 +632,13 @@ namespace Stubs
                     var groupIndex = g;
                     if (group.HeaderContent != null)
                     {
-                        RenderRow(group.HeaderContent, list, view, indent + "# ", null);
+                        RenderRow(group.HeaderContent, list, shot, indent + "# ", null);
                     }
                     for (var i = 0; i < group.Count; i++)
                     {
                         var cell = group[i];
                         var index = i;
-                        RenderRow(cell, list, view, indent + "- ", () => list.NotifyRowTapped(groupIndex, index, cell));
+                        RenderRow(cell, list, shot, indent + "- ", () => list.NotifyRowTapped(groupIndex, index, cell));
                     }
                 }
             }
@@ -648,20 +648,20 @@ namespace Stubs
                 {
                     var cell = rows[i];
                     var index = i;
-                    RenderRow(cell, list, view, indent + "- ", () => list.NotifyRowTapped(index, cell));
+                    RenderRow(cell, list, shot, indent + "- ", () => list.NotifyRowTapped(index, cell));
                 }
             }
             if (list.FooterElement != null)
             {
-                RenderElement(list.FooterElement, view, indent, null);
+                RenderElement(list.FooterElement, shot, indent, null);
             }
         }
 
         /// <summary>A list or table row: its texts on one line, "- a | b".</summary>
-        private static void RenderRow(Cell cell, Element parent, View view, string bullet, Action tap)
+        private static void RenderRow(Cell cell, Element parent, Shot shot, string bullet, Action tap)
         {
             Realize(cell, parent);
-            var row = new View();
+            var row = new Shot();
             switch (cell)
             {
                 case TextCell text:
@@ -671,7 +671,7 @@ namespace Stubs
                 case SwitchCell toggle:
                     row.Line(toggle.Text);
                     row.Line(toggle.On ? "[x]" : "[ ]");
-                    view.Target("switch", toggle.Text + " switch", () => toggle.On = !toggle.On);
+                    shot.Target("switch", toggle.Text + " switch", () => toggle.On = !toggle.On);
                     break;
                 case EntryCell entry:
                     row.Line(entry.Label);
@@ -686,13 +686,13 @@ namespace Stubs
             {
                 return;
             }
-            view.Line(bullet + string.Join(" | ", texts));
-            view.Targets.AddRange(row.Targets);
-            view.Inputs.AddRange(row.Inputs);
-            view.Busy |= row.Busy;
+            shot.Line(bullet + string.Join(" | ", texts));
+            shot.Targets.AddRange(row.Targets);
+            shot.Inputs.AddRange(row.Inputs);
+            shot.Busy |= row.Busy;
             if (tap != null)
             {
-                view.Target("row", string.Join(" | ", texts), tap);
+                shot.Target("row", string.Join(" | ", texts), tap);
             }
         }
 
@@ -704,11 +704,11 @@ namespace Stubs
             return gesture == null ? (Action)null : () => gesture.SendTapped(owner);
         }
 
-        private static Xamarin.Forms.View TapOwner(Element element)
+        private static View TapOwner(Element element)
         {
             for (var e = element; e != null && !(e is Cell) && !(e is Page); e = e.Parent)
             {
-                if (e is Xamarin.Forms.View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
                 {
                     return view;
                 }
