@@ -81,6 +81,7 @@ namespace Stubs
         internal static void Show(global::Android.App.Activity activity, Application app)
         {
             Activity = activity;
+            _printed = null;
             lock (Alerts)
             {
                 Alerts.Clear();
