@@ -15,7 +15,6 @@ namespace Android.App
         public string Label { get; set; }
         public string Icon { get; set; }
         public string Theme { get; set; }
-        public bool MainLauncher { get; set; }
         public Android.Content.PM.ConfigChanges ConfigurationChanges { get; set; }
         public Android.Content.PM.LaunchMode LaunchMode { get; set; }
     }
@@ -35,13 +34,11 @@ namespace Android.App
     public sealed partial class BroadcastReceiverAttribute : Attribute
     {
         public bool Exported { get; set; }
-        public bool Enabled { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class ServiceAttribute : Attribute
     {
-        public bool Exported { get; set; }
     }
 
     public partial class Activity : Context

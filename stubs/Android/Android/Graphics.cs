@@ -39,9 +39,6 @@ namespace Android.Graphics
     public enum TypefaceStyle
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldItalic = 3,
     }
 
     public partial class Typeface : Java.Lang.Object

@@ -11,7 +11,6 @@ namespace Android.Views
     public enum ViewStates
     {
         Visible = 0,
-        Invisible = 4,
         Gone = 8,
     }
 
@@ -79,11 +78,6 @@ namespace Android.Views
         public void AddView(View child)
         {
             _children.Add(child);
-        }
-
-        public View GetChildAt(int index)
-        {
-            return _children[index];
         }
 
         public void RemoveViewAt(int index)

@@ -63,11 +63,9 @@ namespace Xamarin
 {
     public static class FormsMaps
     {
-        public static bool IsInitialized { get; private set; }
-
+        /// <summary>The maps are the host's (Map keeps its pins and region): nothing to set up.</summary>
         public static void Init(global::Android.App.Activity activity, global::Android.OS.Bundle bundle)
         {
-            IsInitialized = true;
         }
     }
 }
