@@ -38,7 +38,7 @@ namespace Stubs
             var posted = new JsonArray();
             app.Run(ctx => Answer(ctx, dataDir, tokens, posted));
             app.StartAsync().GetAwaiter().GetResult();
-            Console.WriteLine("Server on " + url + ", data " + dataDir);
+            Console.WriteLine("Server on " + string.Join(" ", app.Urls) + ", data " + dataDir);
             return app;
         }
 

@@ -124,7 +124,7 @@ namespace AlroNia.Tests
 
             Assert.False(await manager.AreAllActivitiesSynced());
             var detail = await manager.SyncActivity(359);
-            Assert.Equal(("professional", 12.5, true), (detail.TargetGroup, detail.RegistrationCost, detail.RegistrationRequired));
+            Assert.Equal(("Professional", 12.5, true), (detail.TargetGroup, detail.RegistrationCost, detail.RegistrationRequired));
             Assert.NotNull((await _f.Repositories.ActivitiesRepository.GetByIdAsync(359)).LastModified);
         }
 
