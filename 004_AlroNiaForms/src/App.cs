@@ -18,7 +18,6 @@ using AlroNia.Core.Configuration;
 using AlroNia.Core.Enums;
 using AlroNia.Core.Services;
 using AlroNia.Core.Helpers;
-using XLabs.Forms.Mvvm;
 using XLabs.Platform.Mvvm;
 using XLabs;
 using AlroNia.Core.InAppAnalytics;
@@ -130,7 +129,7 @@ namespace AlroNia.Forms
 		/// </summary>
 		private void resetApplicationFilterSettings()
 		{
-			Settings.SelectedSiteSortOption = Constants.SortAndFilter.Site.SortOptions.ByDefaultOrder;
+			Settings.SelectedSiteSortOption = Core.Constants.SortAndFilter.Site.SortOptions.Distance;
 			// The category default is a fixed Dutch string and does not come from AppResources.
 			Settings.SelectedCategoryFilter = "Alle locaties"; //default text
             Settings.SelectedActivityCostFilter = AppResources.CALLELORCostFilterAllID;
@@ -151,19 +150,19 @@ namespace AlroNia.Forms
             {
                 if (Settings.CALLELORModeSelected)
                 {
-                    NavigateToAppMode(Core.Enums.Enums.AppMode.DesignWeek, false);
+                    NavigateToAppMode(Core.Enums.Enums.AppMode.CALLELOR, false);
                 }
                 else
                 {
                     var welcomePage = new CallelorWelcomePage();
 					welcomePage.DidSelectAppModeEventHandler += (sender, args) => {
-                        if(args.SelectedAppMode == Core.Enums.Enums.AppMode.AlroNia)
+                        if(args.SelectedAppMode == Core.Enums.Enums.AppMode.TIE)
 						{
-							NavigateToAppMode(Core.Enums.Enums.AppMode.AlroNia, true);
+							NavigateToAppMode(Core.Enums.Enums.AppMode.TIE, true);
 						}
-                        else if(args.SelectedAppMode == Core.Enums.Enums.AppMode.DesignWeek)
+                        else if(args.SelectedAppMode == Core.Enums.Enums.AppMode.CALLELOR)
 						{
-							NavigateToAppMode(Core.Enums.Enums.AppMode.DesignWeek, true);
+							NavigateToAppMode(Core.Enums.Enums.AppMode.CALLELOR, true);
 						}
 					};
 					MainPage = welcomePage;
@@ -171,7 +170,7 @@ namespace AlroNia.Forms
             }
             else
             {
-                NavigateToAppMode(Core.Enums.Enums.AppMode.AlroNia, false);
+                NavigateToAppMode(Core.Enums.Enums.AppMode.TIE, false);
             }
 		}
 
@@ -234,13 +233,13 @@ namespace AlroNia.Forms
 
             switch (appMode)
             {
-                case Core.Enums.Enums.AppMode.AlroNia:
+                case Core.Enums.Enums.AppMode.TIE:
 					// The chosen mode is stored so that during the festival window the next launch
 					// skips the welcome page.
 					Settings.CALLELORModeSelected = false;
 					newPage = setUpTIENavigation();
                     break;
-                case Core.Enums.Enums.AppMode.DesignWeek:
+                case Core.Enums.Enums.AppMode.CALLELOR:
 					Settings.CALLELORModeSelected = true;
 					newPage = setUpCALLELORNavigation();
                     break;

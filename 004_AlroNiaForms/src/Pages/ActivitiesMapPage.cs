@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Geolocator.Plugin;
 using AlroNia.Core;
 using AlroNia.Core.Data;
-using AlroNia.Core.Extentions;
 using AlroNia.Core.Helpers;
 using AlroNia.Core.Managers;
 using AlroNia.Core.Services;

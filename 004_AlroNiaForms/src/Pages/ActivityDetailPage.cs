@@ -22,7 +22,7 @@ namespace AlroNia.Forms.Pages {
             // instead.
             NavigationPage.SetHasNavigationBar(this, false);
 
-            var closeButton = new ImageButton() {
+            var closeButton = new XLabs.Forms.Controls.ImageButton() {
                 Image = "callelorActivityDetailbackButtonImage.png",
                 BackgroundColor = Color.Transparent,
             };

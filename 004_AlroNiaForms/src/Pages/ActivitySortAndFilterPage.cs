@@ -7,7 +7,6 @@ namespace AlroNia.Forms.Pages
     using AlroNia.Core;    
     using AlroNia.Core.Helpers;
     using AlroNia.Core.ViewModels;
-    using AlroNia.Forms.ViewModels;
     using AlroNia.Forms.Views;
 
     using Xamarin.Forms;

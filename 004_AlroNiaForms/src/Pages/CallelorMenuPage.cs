@@ -121,7 +121,7 @@ namespace AlroNia.Forms.Pages
                 // Assumes Application.Current is this app's App type; any other type makes the
                 // cast throw.
                 var app = (App)Application.Current;
-                app.NavigateToAppMode(Enums.AppMode.Default, true);
+                app.NavigateToAppMode(Enums.AppMode.TIE, true);
             };
 
             goBackToTieLayout.GestureRecognizers.Add(tapguestureRecon);

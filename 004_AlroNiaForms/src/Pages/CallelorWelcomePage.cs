@@ -54,7 +54,7 @@ namespace AlroNia.Forms.Pages
             tieTapGestureRecognizer.Tapped += (sender, args) => {
                 if (DidSelectAppModeEventHandler != null)
                 {
-                    var eventArgs = new AppModeEventArgs { SelectedAppMode = Enums.AppMode.Tie };
+                    var eventArgs = new AppModeEventArgs { SelectedAppMode = Enums.AppMode.TIE };
                     DidSelectAppModeEventHandler(this, eventArgs);
                 }
             };
@@ -84,7 +84,7 @@ namespace AlroNia.Forms.Pages
             callelorTapGestureRecognizer.Tapped += (sender, args) => {
                 if (DidSelectAppModeEventHandler != null)
                 {
-                    var eventArgs = new AppModeEventArgs { SelectedAppMode = Enums.AppMode.Callelor };
+                    var eventArgs = new AppModeEventArgs { SelectedAppMode = Enums.AppMode.CALLELOR };
                     DidSelectAppModeEventHandler(this, eventArgs);
                 }
             };

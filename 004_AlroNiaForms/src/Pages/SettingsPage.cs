@@ -69,7 +69,7 @@ namespace AlroNia.Forms.Pages
                    // Assumes Application.Current is this app's App type; the cast throws
                    // otherwise.
                    var app = (App) Application.Current; 
-                   app.NavigateToAppMode(Enums.AppMode.Callelor, true);
+                   app.NavigateToAppMode(Enums.AppMode.CALLELOR, true);
                 };
 
                 // Index 5 places it after the feedback cell and before the powered-by cell, given

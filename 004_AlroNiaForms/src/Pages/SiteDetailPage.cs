@@ -374,7 +374,7 @@ namespace AlroNia.Forms.Pages
 
 			var imageBrowserPage = new ImageBrowserPage(
 				_siteViewModel.Site.Images,
-				placeholderResourceName: "siteOverviewPlaceholderImage.png")
+				imagePlaceholder: "siteOverviewPlaceholderImage.png")
 			{
 				Title = _siteViewModel.Site.Name
 			};

@@ -1,5 +1,5 @@
 using System.Windows.Input;
-using AlroNia.Core.Constants.SortAndFilter;
+using Site = AlroNia.Core.Constants.SortAndFilter.Site;
 using AlroNia.Core.Repositories;
 using AlroNia.Forms.Views;
 using Xamarin.Forms;
@@ -208,7 +208,7 @@ namespace AlroNia.Forms.Pages
         {
             _sortOnDistanceCell.Selected = false;
             _sortOnAlfabetCell.Selected = true;
-            _selectedSortOption = Site.SortOptions.Alphabetically;
+            _selectedSortOption = Site.SortOptions.Alfabet;
         }
 
         void SortOnDistanceCellOnTapped(object sender, EventArgs eventArgs)

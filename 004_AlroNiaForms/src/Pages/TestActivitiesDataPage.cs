@@ -79,6 +79,11 @@ namespace AlroNia.Forms.Pages
 			await _activitiesManager.SyncActivitiesList();
 		}
 
+		async private System.Threading.Tasks.Task deleteAllLocalActivities()
+		{
+			await _activitiesManager.DeleteAllActivities();
+		}
+
 		/// <summary>
 		/// Writes the count on the first line and one title per line after it; with no local
 		/// activities the text is "Count = 0" followed by an empty line.
