@@ -572,8 +572,8 @@ namespace Stubs
                     return;
                 case Image image:
                     var file = (image.Source as FileImageSource)?.File ?? (image.Source as UriImageSource)?.Uri?.ToString();
-                    var owner = TapOwner(element);
-                    if (file != null && owner != null && (owner == element || !HasText(owner)))
+                    var covered = Covered(element);
+                    if (file != null && covered != null && (covered == element || !HasText(covered)))
                     {
                         shot.Line(indent + "[image " + file + "]");
                         shot.Target("image", file, tap);
@@ -606,9 +606,24 @@ namespace Stubs
                     }
                     return;
             }
+            // What one tap gesture covers shows on one line.
+            var part = Covered(element) == element ? new Shot() : shot;
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
             {
-                RenderElement(child, shot, indent, rowTap);
+                RenderElement(child, part, indent, rowTap);
+            }
+            if (part != shot)
+            {
+                var texts = part.Lines.ToString().Split(Environment.NewLine).Select(t => t.Trim()).Where(t => t.Length > 0).ToList();
+                if (texts.Count > 0)
+                {
+                    shot.Line(indent + string.Join(" ", texts));
+                    shot.Target("label", string.Join(" ", texts), tap);
+                }
+                shot.Targets.AddRange(part.Targets);
+                shot.Inputs.AddRange(part.Inputs);
+                shot.Lists.AddRange(part.Lists);
+                shot.Busy |= part.Busy;
             }
         }
 
@@ -697,24 +712,39 @@ namespace Stubs
             }
         }
 
-        /// <summary>The nearest tap gesture on the element or its parents, up to its cell or page.</summary>
+        /// <summary>The nearest tap gesture covering the element, up to its cell or page.</summary>
         private static Action TapOf(Element element)
         {
-            var owner = TapOwner(element);
+            var owner = Tapper(Covered(element));
             var gesture = owner?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
             return gesture == null ? (Action)null : () => gesture.SendTapped(owner);
         }
 
-        private static View TapOwner(Element element)
+        /// <summary>The element or the nearest parent that a tap gesture covers as a whole.</summary>
+        private static Element Covered(Element element)
         {
             for (var e = element; e != null && !(e is Cell) && !(e is Page); e = e.Parent)
             {
-                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                if (Tapper(e) != null)
                 {
-                    return view;
+                    return e;
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// The view whose tap gesture takes taps on the whole element: the element itself, or an
+        /// empty view with a gesture laid over a layout's other children.
+        /// </summary>
+        private static View Tapper(Element element)
+        {
+            var view = element as View;
+            if (view != null && view.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+            {
+                return view;
+            }
+            return (element as Layout<View>)?.Children.FirstOrDefault(c => c is ContentView overlay && overlay.Content == null && Tapper(c) == c);
         }
 
         /// <summary>Whether a label with text shows inside the element (an image in it is then not listed).</summary>
