@@ -1,6 +1,7 @@
-// Stand-in for the app's servers (../../../shared/SERVER.md): the admin API (token, contents, smart spaces, events),
+// Stand-in for the app's servers: the admin API (token, contents, smart spaces, events),
 // the festival event API (HEAD with Last-Modified, overview and details per language) and the two survey forms.
 // Answers come from the JSON files in the data folder; what is posted is kept (GET /_posted) and printed.
+// DELETE /_tokens forgets the issued tokens, so the next admin call is refused (for tests).
 using System;
 using System.Collections.Generic;
 using System.IO;
