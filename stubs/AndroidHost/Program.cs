@@ -21,6 +21,8 @@ namespace AndroidHost
     {
         public static void Main()
         {
+            // The phone's location fix, at the sample city's station.
+            CrossGeolocator.Current.CurrentPosition = new Geolocator.Plugin.Abstractions.Position { Latitude = 51.4433, Longitude = 5.4791 };
             Application.Context.StartActivity(new Intent(Application.Context, typeof(AlroNia.Droid.MainActivity)) { Action = "android.intent.action.MAIN" });
             Stubs.Host.WaitIdle();
 

@@ -26,15 +26,20 @@ namespace AlroNia.Tests
     /// its database. The app asks Dev's addresses (localhost:5080); the server receives those requests as
     /// the process's HTTP proxy, so a server already running on 5080 does not interfere.
     /// </summary>
-    public sealed class ServerFixture : IDisposable
+    public class ServerFixture : IDisposable
     {
-        public readonly string DataDir = Path.Combine(AppContext.BaseDirectory, "data", "server");
+        public readonly string DataDir;
         readonly WebApplication _server;
         readonly IWebProxy _proxy = HttpClient.DefaultProxy;
         readonly IFlurlClientFactory _flurlClients = FlurlHttp.GlobalSettings.FlurlClientFactory;
 
-        public ServerFixture()
+        public ServerFixture() : this("server")
         {
+        }
+
+        protected ServerFixture(string data)
+        {
+            DataDir = Path.Combine(AppContext.BaseDirectory, "data", data);
             Stubs.AppFolder.Path = Directory.CreateTempSubdirectory("alronia-server-tests").FullName;
             _server = Stubs.Server.Start(DataDir, "http://127.0.0.1:0");
             Url = _server.Urls.First();

@@ -57,6 +57,13 @@ namespace Android.Content
             running.OnStartCommand(service, 0, ++_lastStartId);
         }
 
+        /// <summary>Host: the running instance of a started service, or null.</summary>
+        public static T RunningService<T>() where T : Service
+        {
+            Service running;
+            return RunningServices.TryGetValue(typeof(T), out running) ? (T)running : null;
+        }
+
         /// <summary>Delivers the intent to a new instance of each receiver (in the apps, which reference Android) it names or whose [IntentFilter] has its action.</summary>
         public void SendBroadcast(Intent intent)
         {

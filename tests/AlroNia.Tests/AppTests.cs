@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using AlroNia.Droid;
+using Android.App;
+using Android.Content;
+using Geolocator.Plugin;
+using Geolocator.Plugin.Abstractions;
+using Stubs;
+using XLabs.Ioc;
+using Xunit;
+
+namespace AlroNia.Tests
+{
+    /// <summary>The stand-in server on the app tests' data (data/app, the start program's sample).</summary>
+    public sealed class AppServerFixture : ServerFixture
+    {
+        public AppServerFixture() : base("app")
+        {
+        }
+    }
+
+    /// <summary>
+    /// Each test is a newly installed app: an empty app folder (settings file and database), started as the
+    /// host starts it, through MainActivity.
+    /// </summary>
+    public abstract class AppTests : IClassFixture<AppServerFixture>
+    {
+        protected readonly AppServerFixture Server;
+
+        protected AppTests(AppServerFixture server)
+        {
+            Server = server;
+            AppFolder.Path = Directory.CreateTempSubdirectory("alronia-app").FullName;
+            Host.Print = text => { };
+            CrossGeolocator.Current = new GeolocatorImplementation { CurrentPosition = new Position { Latitude = 51.4433, Longitude = 5.4791 } };
+        }
+
+        /// <summary>The app's process starts and the launcher opens MainActivity; returns the first screen.</summary>
+        protected static string Start()
+        {
+            Resolver.SetResolver(null);
+            new MainActivity().Launch(new Intent(Application.Context, typeof(MainActivity)) { Action = "android.intent.action.MAIN" });
+            return Host.WaitIdle();
+        }
+
+        protected static string Tap(string text)
+        {
+            Host.Tap(text);
+            return Host.Screen;
+        }
+    }
+}
