@@ -12,7 +12,7 @@
 //   Tap(text)                 taps what shows that text: a button, a tab, a toolbar item, a list or
 //                             table row, a label or image under a tap gesture, a map pin's label,
 //                             an open alert's button. Exact text first, else the first containing it.
-//   Toggle(text)              flips the switch shown next to that text.
+//   Toggle(text)              flips the switch shown next to that text (Tap("TEXT switch") too).
 //   Type(text)                types into the first search bar or entry and presses enter.
 //   Pick(text)                chooses that item in the picker offering it.
 //   Refresh()                 pulls the first pull-to-refresh list.
@@ -121,7 +121,7 @@ namespace Stubs
 
         public static void Tap(string text)
         {
-            Touch(Find(text, t => t.Kind != "switch" && t.Kind != "pick").Act);
+            Touch(Find(text, t => t.Kind != "pick").Act);
         }
 
         public static void Toggle(string text)
