@@ -80,7 +80,7 @@ namespace AlroNia.Core.Web
             {
                 // Only 401 triggers the retry; other HTTP errors go to the shared handler and the
                 // default result is returned.
-                if (e.Call.HttpStatus.Value == System.Net.HttpStatusCode.Unauthorized)
+                if (e.Call.HttpStatus == System.Net.HttpStatusCode.Unauthorized)
                     _bearerToken.ForceTokenExpiration();
                 else
                     ExceptionHandlers.HandleFlurlHttpException(e);
