@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using AlroNia.Core.Services;
 using AlroNia.Droid;
+using AlroNia.Droid.Services;
 using Android.App;
 using Android.Content;
 using Geolocator.Plugin;
@@ -33,6 +35,9 @@ namespace AlroNia.Tests
             AppFolder.Path = Directory.CreateTempSubdirectory("alronia-app").FullName;
             Host.Print = text => { };
             CrossGeolocator.Current = new GeolocatorImplementation { CurrentPosition = new Position { Latitude = 51.4433, Longitude = 5.4791 } };
+            // A new install runs in a new process: no alarms, notifications or services of an earlier test, and a beacon service not yet bound.
+            Context.Reboot();
+            Xamarin.Forms.DependencyService.RegisterSingleton<IBeaconService>(new BeaconServiceAndroid());
         }
 
         /// <summary>The app's process starts and the launcher opens MainActivity; returns the first screen.</summary>
