@@ -49,9 +49,9 @@ namespace AlroNia.Core.Data
 
         public string City { get; set; }
 
-        public double Latitude { get; set; }
+        public double Latitude { get; set; } = 181; // no coordinates, as for sites: no map pin
 
-        public double Longitude { get; set; }
+        public double Longitude { get; set; } = 181;
 
         public string LastModified { get; set; }
 
