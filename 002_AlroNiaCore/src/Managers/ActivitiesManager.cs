@@ -115,6 +115,7 @@ namespace AlroNia.Core.Managers
 					var newActivity = Parser.ParseActivity(jsonString);
 					// Bug in API: thumbnail for a specific activity is empty, so we use the thumbnail from the overview for now
 					newActivity.Thumbnail = activity.Thumbnail;
+					newActivity.CalenderEventID = activity.CalenderEventID;
 					// Storing the header on the row is what marks it as synced for
 					// AreAllActivitiesSynced.
 					newActivity.LastModified = newLastModified;
