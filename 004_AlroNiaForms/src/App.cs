@@ -159,6 +159,9 @@ namespace AlroNia.Forms
                         if(args.SelectedAppMode == Core.Enums.Enums.AppMode.TIE)
 						{
 							NavigateToAppMode(Core.Enums.Enums.AppMode.TIE, true);
+							// Choosing the city starts city mode, where the survey reminder belongs;
+							// MainPageOnAppearing stays on this welcome page.
+							showSurveyReminderIfNeeded();
 						}
                         else if(args.SelectedAppMode == Core.Enums.Enums.AppMode.CALLELOR)
 						{

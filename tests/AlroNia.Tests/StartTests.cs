@@ -22,6 +22,7 @@ namespace AlroNia.Tests
             var city = Tap("Naar de stadsgids");
             Assert.Contains("tabs: *Locaties* | Aanbiedingen | Instellingen", city);
             Assert.Contains("Boekhandel De Kade", city);
+            Host.Answer("Cancel"); // the survey reminder
         }
 
         [Fact]
