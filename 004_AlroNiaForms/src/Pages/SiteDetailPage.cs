@@ -319,6 +319,13 @@ namespace AlroNia.Forms.Pages
 
 		private void HomePageTapped(object sender, EventArgs eventArgs)
 		{
+			if (string.IsNullOrEmpty(_siteViewModel.Site.Homepage))
+			{
+				return;
+			}
+
+			var webViewPage = new WebViewPage(_siteViewModel.Site.Homepage) { Title = _siteViewModel.Site.Name };
+			Navigation.PushAsync(webViewPage);
 		}
 
 		/// <summary>
