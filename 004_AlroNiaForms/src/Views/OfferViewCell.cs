@@ -78,6 +78,12 @@ namespace AlroNia.Forms.Views
             // The cast expects an OfferViewModel; any other context type throws here.
             var viewModel = (OfferViewModel)BindingContext;
 
+            // A list that lets its rows go (the offers reload after a sync) sets their context to null.
+            if (viewModel == null)
+            {
+                return;
+            }
+
             // Exactly one of the two overlays is visible at a time, so both must be set in each
             // branch.
             if (viewModel.IsFeatured)
