@@ -1,6 +1,6 @@
 // Stands in for Mono.Android's Android.App.AlarmManager: alarms kept until the host fires them
 // (AlarmManager.Host.FireAll, the host's "alarms"), each sending its PendingIntent. Setting an
-// alarm for a PendingIntent already set replaces it; Cancel removes it.
+// alarm for a PendingIntent already set replaces it; Cancel removes it. The app sets alarms from any thread.
 namespace Android.App
 {
     using System;
@@ -14,13 +14,17 @@ namespace Android.App
 
         public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation)
         {
-            Cancel(operation);
-            _alarms.Add(new KeyValuePair<long, PendingIntent>(triggerAtMillis, operation));
+            lock (_alarms)
+            {
+                Cancel(operation);
+                _alarms.Add(new KeyValuePair<long, PendingIntent>(triggerAtMillis, operation));
+            }
         }
 
         public void Cancel(PendingIntent operation)
         {
-            _alarms.RemoveAll(alarm => alarm.Value == operation);
+            lock (_alarms)
+                _alarms.RemoveAll(alarm => alarm.Value == operation);
         }
 
         /// <summary>The phone's clock, played by the host.</summary>
@@ -34,14 +38,18 @@ namespace Android.App
             /// <summary>The pending alarms, soonest first: trigger time and what it sends.</summary>
             public static IList<string> Pending
             {
-                get { return Alarms._alarms.OrderBy(a => a.Key).Select(a => DateTimeOffset.FromUnixTimeMilliseconds(a.Key).LocalDateTime + " " + a.Value).ToList(); }
+                get { lock (Alarms._alarms) return Alarms._alarms.OrderBy(a => a.Key).Select(a => DateTimeOffset.FromUnixTimeMilliseconds(a.Key).LocalDateTime + " " + a.Value).ToList(); }
             }
 
             /// <summary>Time passes until every pending alarm has gone off, soonest first; returns how many went off.</summary>
             public static int FireAll()
             {
-                var due = Alarms._alarms.OrderBy(a => a.Key).ToList();
-                Alarms._alarms.Clear();
+                List<KeyValuePair<long, PendingIntent>> due;
+                lock (Alarms._alarms)
+                {
+                    due = Alarms._alarms.OrderBy(a => a.Key).ToList();
+                    Alarms._alarms.Clear();
+                }
                 foreach (var alarm in due)
                 {
                     alarm.Value.Send();
