@@ -11,8 +11,9 @@ namespace XLabs.Forms
 
     public class XFormsApplicationDroid : Xamarin.Forms.Platform.Android.FormsApplicationActivity
     {
-        internal static event EventHandler Started;
-        internal static event EventHandler Resumed;
+        // The app of the newest activity follows its start and resume (an earlier one is let go).
+        internal static EventHandler Started;
+        internal static EventHandler Resumed;
 
         protected override void OnStart()
         {
@@ -32,8 +33,8 @@ namespace XLabs.Forms
         public override void Init(XFormsApplicationDroid app, bool initServices)
         {
             base.Init(app, initServices);
-            XFormsApplicationDroid.Started += (sender, e) => { if (sender == AppContext) OnStartup(); };
-            XFormsApplicationDroid.Resumed += (sender, e) => { if (sender == AppContext) OnResumed(); };
+            XFormsApplicationDroid.Started = (sender, e) => { if (sender == AppContext) OnStartup(); };
+            XFormsApplicationDroid.Resumed = (sender, e) => { if (sender == AppContext) OnResumed(); };
             if (initServices)
             {
                 Xamarin.Forms.DependencyService.RegisterSingleton<IEmailService>(EmailService.Instance);
