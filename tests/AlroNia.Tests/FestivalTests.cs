@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Activity = AlroNia.Core.Data.Activity;
+using AlroNia.Core.Managers;
 using AlroNia.Core.Repositories;
+using AlroNia.Core.ViewModels;
 using AltBeaconOrg.BoundBeacon;
 using Android.App;
 using Android.Content;
@@ -28,10 +30,17 @@ namespace AlroNia.Tests
             FlurlHttp.GlobalSettings.BeforeCall = call => { lock (_calls) _calls.Add(call.Request.Method + " " + call.Request.RequestUri.PathAndQuery); };
         }
 
+        /// <summary>The app's process ends: its programme stops listening for a culture change, earlier apps are let go.</summary>
         public void Dispose()
         {
             FlurlHttp.GlobalSettings.BeforeCall = null;
             BeaconManager.Host.Lose(Uuid, 12, 1);
+            var menu = Xamarin.Forms.Application.Current?.MainPage as Xamarin.Forms.MasterDetailPage;
+            var programme = (menu?.Detail as Xamarin.Forms.NavigationPage)?.RootPage.BindingContext;
+            if (programme != null)
+                Xamarin.Forms.MessagingCenter.Unsubscribe<CallelorSettingsManager>(programme, "DidChangeAppCulture");
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
 
         /// <summary>Welcome, festival, persona "everyone": the programme.</summary>
@@ -51,7 +60,12 @@ namespace AlroNia.Tests
         static void EnterPodiumC()
         {
             BeaconManager.Host.See(Uuid, 12, 1);
-            for (var i = 0; i < 100 && AlarmManager.Host.Pending.Count < 4; i++)
+            Until(() => AlarmManager.Host.Pending.Count == 4);
+        }
+
+        static void Until(Func<bool> done)
+        {
+            for (var i = 0; i < 100 && !done(); i++)
                 System.Threading.Thread.Sleep(50);
         }
 
@@ -131,6 +145,8 @@ namespace AlroNia.Tests
         {
             Start();
             Assert.Contains("Wie ben jij?", Tap("Naar het programma"));
+            // the programme behind loads first (a choice made during that first sync groups nothing: IsBusy)
+            Until(() => Calls("overview.json") == 1 && !((ActivitiesViewModel)((Xamarin.Forms.NavigationPage)((Xamarin.Forms.MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail).RootPage.BindingContext).IsBusy);
             var programme = Tap("STUDENT");
             Assert.Contains("# STUDENT\n- Workshop prototypes", programme);
             Assert.Contains("# OVERIGE ACTIVITEITEN\n- Ontwerpgesprekken", programme);
