@@ -197,7 +197,10 @@ namespace AlroNia.Tests
             Assert.True(Settings.CALLELORModeSelected);
             Tap("EVERYONE");
             Host.Menu();
-            Tap("This is Ralrilio"); // back to the city, so that no festival app outlives the test
+            Tap("This is Ralrilio");
+            // The festival programme behind stops listening for a culture change, as when the app's process ends.
+            var programme = ((Forms.App)Xamarin.Forms.Application.Current).MasterDetailPage.Detail as Xamarin.Forms.NavigationPage;
+            Xamarin.Forms.MessagingCenter.Unsubscribe<CallelorSettingsManager>(programme.RootPage.BindingContext, "DidChangeAppCulture");
             Tap("Instellingen");
 
             Assert.Contains("Notificaties aan/uit | [ ] (switch)", Tap("Notificaties aan/uit switch"));
