@@ -44,8 +44,8 @@ namespace AlroNia.Forms
 			Init();
 			setUpAppNavigation();
 			// MainPage is set by setUpAppNavigation on every path, so it must run before this
-			// subscription. The handler stays on the first page only, so the survey reminder does
-			// not fire once a later NavigateToAppMode call replaces MainPage.
+			// subscription. The handler stays on the first page only; the welcome page's city choice
+			// asks for the survey reminder itself, a later mode switch from the menus does not.
 			MainPage.Appearing += MainPageOnAppearing;
 		}
 
