@@ -97,13 +97,13 @@ namespace AlroNia.Tests
             Festival();
             Host.Menu();
             Tap("Instellingen");
-            Host.Toggle("Meldingen in de buurt");
+            Host.Tap("Meldingen in de buurt switch");
             Beacon(true, PodiumC);
 
             Assert.Equal(3, AlarmManager.Host.FireAll());
             Assert.Empty(NotificationManager.Host.Posted);
 
-            Host.Toggle("Meldingen in de buurt");
+            Host.Tap("Meldingen in de buurt switch");
             Until(() => AlarmManager.Host.Pending.Count == 3);
             Assert.Equal(new[] { "Het concert begint om 20:30.", "Hoe vond je Avondconcert? Geef je mening in een korte enquête.", Prize }, Alarms());
         }

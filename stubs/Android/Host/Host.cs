@@ -11,8 +11,8 @@
 //                             anything that is not a touch (launch, broadcast, alarm, notification).
 //   Tap(text)                 taps what shows that text: a button, a tab, a toolbar item, a list or
 //                             table row, a label or image under a tap gesture, a map pin's label,
-//                             an open alert's button. Exact text first, else the first containing it.
-//   Toggle(text)              flips the switch shown next to that text (Tap("TEXT switch") too).
+//                             an open alert's button, a switch ("TEXT switch" flips the switch shown
+//                             next to TEXT). Exact text first, else the first containing it.
 //   Type(text)                types into the first search bar or entry and presses enter.
 //   Pick(text)                chooses that item in the picker offering it.
 //   Refresh()                 pulls the first pull-to-refresh list.
@@ -122,11 +122,6 @@ namespace Stubs
         public static void Tap(string text)
         {
             Touch(Find(text, t => t.Kind != "pick").Act);
-        }
-
-        public static void Toggle(string text)
-        {
-            Touch(Find(text, t => t.Kind == "switch").Act);
         }
 
         public static void Pick(string text)
