@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Threading;
 using System.IO;
 using AlroNia.Core.Services;
 using AlroNia.Droid;
@@ -46,6 +48,14 @@ namespace AlroNia.Tests
             Resolver.SetResolver(null);
             new MainActivity().Launch(new Intent(Application.Context, typeof(MainActivity)) { Action = "android.intent.action.MAIN" });
             return Host.WaitIdle();
+        }
+
+        /// <summary>Waits, at most the host's idle timeout, for what the app shows or does after its screen went quiet.</summary>
+        protected static void Until(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done() && clock.Elapsed < Host.IdleTimeout)
+                Thread.Sleep(50);
         }
 
         protected static string Tap(string text)

@@ -328,13 +328,6 @@ namespace AlroNia.Tests
             return Host.WaitIdle();
         }
 
-        static void Until(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done() && clock.Elapsed < Host.IdleTimeout)
-                Thread.Sleep(50);
-        }
-
         /// <summary>An element on screen and everything in it: pages, views, list and table rows.</summary>
         static IEnumerable<Element> OnScreen(Element element)
         {

@@ -38,8 +38,7 @@ namespace AlroNia.Tests
         /// <summary>The screen once it shows text (the map draws its pins only when the sites have loaded).</summary>
         static string Showing(string text)
         {
-            for (var i = 0; i < 100 && !Host.Screen.Contains(text); i++)
-                Thread.Sleep(50);
+            Until(() => Host.Screen.Contains(text));
             return Host.Screen;
         }
 

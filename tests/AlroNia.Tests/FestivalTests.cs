@@ -63,12 +63,6 @@ namespace AlroNia.Tests
             Until(() => AlarmManager.Host.Pending.Count == 4);
         }
 
-        static void Until(Func<bool> done)
-        {
-            for (var i = 0; i < 100 && !done(); i++)
-                System.Threading.Thread.Sleep(50);
-        }
-
         static string StoredEventId(int activityId)
         {
             var sqlite = Xamarin.Forms.DependencyService.Get<ISqlite>();
@@ -252,7 +246,9 @@ namespace AlroNia.Tests
         public void ProgrammeMap_APinPerActivityWithCoordinates_TheDayFilterApplies_APinOpensTheDetail()
         {
             Programme();
-            var map = Tap("activityShowMapButtonIcon.png");
+            Tap("activityShowMapButtonIcon.png");
+            Until(() => Host.Screen.Contains("pin: Avondconcert")); // the map draws its pins after the screen went quiet
+            var map = Host.Screen;
             Assert.Contains("pin: Ontwerpgesprekken\npin: Workshop prototypes\npin: Avondconcert", map);
             Assert.DoesNotContain("pin: Kinderatelier", map);
 
