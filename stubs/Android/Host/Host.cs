@@ -52,6 +52,9 @@ namespace Stubs
         /// <summary>Page.DisplayAlert and DisplayActionSheet reach the platform as messages.</summary>
         static Host()
         {
+            // A touch blocks its thread until the app is idle while the app's awaits resume on the
+            // thread pool: enough pool threads at once, so none of them waits for the pool to grow.
+            ThreadPool.SetMinThreads(32, 32);
             MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
         }
