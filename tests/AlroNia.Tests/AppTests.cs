@@ -15,7 +15,7 @@ using Xunit;
 
 namespace AlroNia.Tests
 {
-    /// <summary>The stand-in server on the app tests' data (data/app, the start program's sample).</summary>
+    /// <summary>The stand-in server on the start program's sample (stubs/Server/data, copied to data/app).</summary>
     public sealed class AppServerFixture : ServerFixture
     {
         public AppServerFixture() : base("app")
