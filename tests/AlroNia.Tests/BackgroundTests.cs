@@ -183,47 +183,52 @@ namespace AlroNia.Tests
         }
 
         [Fact]
-        public void Errors_ServerUnreachable_TheFailedProgrammeSyncIsReported_InsightsInitialised()
+        public void Errors_ServerUnreachable_ShowsTheNetworkAlert_TheProgrammeStaysEmpty_InsightsInitialised()
         {
             Insights.IsInitialized = false;
             Insights.Reports.Clear();
 
-            var screen = Refused(() => { Festival(); return Host.Screen; });
+            var (alert, screen) = Refused(() => { Start(); var shown = Tap("Naar het programma"); Tap("OK"); return (shown, Tap("EVERYONE")); });
 
             Assert.Equal(ConfigurationManager.Current.XamarinInsightsApiKey, Insights.ApiKey);
-            var report = Assert.Single(Insights.Reports).Key;
-            Assert.IsType<HttpRequestException>(report.InnerException);
+            Assert.Empty(Insights.Reports);
+            Assert.Contains("[alert] Geen verbinding", alert);
             Assert.Contains("== Programma ==", screen);
-            Assert.DoesNotContain("[alert]", screen);
+            Assert.DoesNotContain("Ontwerpgesprekken", screen);
         }
 
         /// <summary>
-        /// A refused connection is no WebException on .NET, so it is reported, never the network alert: the
-        /// token fetch, the request and the second token fetch; then the unguarded retry throws to the caller.
+        /// A refused admin call alerts instead of reporting (the token fetch, the request and the second
+        /// token fetch); then the unguarded retry throws to the caller.
         /// </summary>
         [Fact]
-        public void Errors_RefusedAdminCall_IsReportedThrice_ThenItsRetryThrows()
+        public void Errors_RefusedAdminCall_ShowsTheNetworkAlert_ThenItsRetryThrows()
         {
+            Start();
             Insights.Reports.Clear();
 
             var error = Refused(() => Record.ExceptionAsync(() => new OAuth2WebClient().Get(false, "v1")).Result);
 
             Assert.IsType<FlurlHttpException>(error);
-            Assert.Equal(3, Insights.Reports.Count);
+            Assert.Contains("[alert] " + Core.AppResources.NetworkUnavailableAlertTitle, Host.WaitIdle());
+            Assert.Empty(Insights.Reports);
         }
 
         [Fact]
-        public void ExceptionHandlers_ConnectFailureShowsTheNetworkAlert_OtherWebFailuresAreReported()
+        public void ExceptionHandlers_ConnectFailureShowsTheNetworkAlert_OtherFailuresAreReported()
         {
             Start();
             Insights.Reports.Clear();
 
             ExceptionHandlers.HandleFlurlHttpException(new FlurlHttpException(new HttpCall(), "", new WebException("", WebExceptionStatus.ConnectFailure)));
             Assert.Contains("[alert] " + Core.AppResources.NetworkUnavailableAlertTitle, Host.WaitIdle());
+            ExceptionHandlers.HandleFlurlHttpException(new FlurlHttpException(new HttpCall(), "", new HttpRequestException(HttpRequestError.NameResolutionError)));
             Assert.Empty(Insights.Reports);
 
             ExceptionHandlers.HandleFlurlHttpException(new FlurlHttpException(new HttpCall(), "", new WebException("", WebExceptionStatus.Timeout)));
-            Assert.Single(Insights.Reports);
+            ExceptionHandlers.HandleFlurlHttpException(new FlurlHttpException(new HttpCall(), "", new HttpRequestException(HttpRequestError.InvalidResponse)));
+            ExceptionHandlers.HandleFlurlHttpException(new FlurlHttpException(new HttpCall { Response = new HttpResponseMessage(HttpStatusCode.InternalServerError) }, "", null));
+            Assert.Equal(3, Insights.Reports.Count);
         }
 
         [Fact]

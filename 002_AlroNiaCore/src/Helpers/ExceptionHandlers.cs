@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Http;
 using Flurl.Http;
 using Xamarin.Forms;
 
@@ -13,10 +14,15 @@ namespace AlroNia.Core.Helpers
         public static void HandleFlurlHttpException(FlurlHttpException flurlHttpException)
         {
             var webException = flurlHttpException.InnerException as WebException;
+            var requestError = (flurlHttpException.InnerException as HttpRequestException)?.HttpRequestError;
 
-            // No WebException underneath means the cause is not a network-level failure, so it is
-            // reported.
-            if (webException == null)
+            // On .NET the name resolution and connect failures come as an HttpRequestException.
+            if (requestError == HttpRequestError.NameResolutionError || requestError == HttpRequestError.ConnectionError)
+            {
+                DisplayNetworkUnavailableNotification();
+            }
+            // Neither underneath means the cause is not a network-level failure, so it is reported.
+            else if (webException == null)
             {
                 Xamarin.Insights.Report(flurlHttpException, Xamarin.ReportSeverity.Error);
             }
