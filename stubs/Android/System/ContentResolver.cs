@@ -1,30 +1,38 @@
 // Stands in for Mono.Android's content provider access as the calendar service uses it
 // (Android.Content.ContentResolver, ContentValues, ContentUris; Android.Database.ICursor;
-// Android.Provider.CalendarContract): the phone's providers are one store of rows per content URI,
-// kept for the process. The calendar's events live here.
+// Android.Provider.CalendarContract): the phone's providers are one store of rows per content URI.
+// The calendar's events live here. As on a phone, the store outlives a start of the app: it is kept
+// in providers.json in the app's folder (Stubs.AppFolder.Path), read on the first use in a start and
+// written on every change; a row id is never given twice.
 namespace Android.Content
 {
     using System.Collections.Generic;
+    using System.IO;
+    using System.Text.Json;
     using Android.Database;
     using Uri = Android.Net.Uri;
 
     public partial class ContentResolver : Java.Lang.Object
     {
-        private static readonly Dictionary<string, SortedDictionary<long, ContentValues>> Tables = new Dictionary<string, SortedDictionary<long, ContentValues>>();
-        private static long _lastId;
+        private static Store _store;
+        private static string _storePath;
 
         /// <summary>Adds a row to the table at uri; returns the row's uri (uri/id).</summary>
         public Uri Insert(Uri url, ContentValues values)
         {
-            Table(url.ToString()).Add(++_lastId, values);
-            return ContentUris.WithAppendedId(url, _lastId);
+            var id = ++Rows().LastId;
+            Table(url.ToString()).Add(id, values.Values);
+            Save();
+            return ContentUris.WithAppendedId(url, id);
         }
 
         /// <summary>Removes the row at a row uri (table/id); returns the count removed.</summary>
         public int Delete(Uri url, string where, string[] selectionArgs)
         {
             long id;
-            return Row(url, out id) != null && Table(Parent(url)).Remove(id) ? 1 : 0;
+            var deleted = Row(url, out id) != null && Table(Parent(url)).Remove(id) ? 1 : 0;
+            Save();
+            return deleted;
         }
 
         /// <summary>The row at a row uri (table/id), or none.</summary>
@@ -32,15 +40,32 @@ namespace Android.Content
         {
             long id;
             var row = Row(uri, out id);
-            return new Cursor(row == null ? new List<ContentValues>() : new List<ContentValues> { row });
+            return new Cursor(row == null ? 0 : 1);
         }
 
-        private static SortedDictionary<long, ContentValues> Table(string url)
+        /// <summary>The store of the app's folder, read from its file on the first use there.</summary>
+        private static Store Rows()
         {
-            SortedDictionary<long, ContentValues> table;
-            if (!Tables.TryGetValue(url, out table))
+            var path = Path.Combine(Stubs.AppFolder.Path, "providers.json");
+            if (_storePath != path)
             {
-                Tables[url] = table = new SortedDictionary<long, ContentValues>();
+                _store = File.Exists(path) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(path)) : new Store();
+                _storePath = path;
+            }
+            return _store;
+        }
+
+        private static void Save()
+        {
+            File.WriteAllText(_storePath, JsonSerializer.Serialize(_store));
+        }
+
+        private static SortedDictionary<long, Dictionary<string, object>> Table(string url)
+        {
+            SortedDictionary<long, Dictionary<string, object>> table;
+            if (!Rows().Tables.TryGetValue(url, out table))
+            {
+                Rows().Tables[url] = table = new SortedDictionary<long, Dictionary<string, object>>();
             }
             return table;
         }
@@ -51,9 +76,9 @@ namespace Android.Content
             return text.Substring(0, text.LastIndexOf('/'));
         }
 
-        private static ContentValues Row(Uri url, out long id)
+        private static Dictionary<string, object> Row(Uri url, out long id)
         {
-            ContentValues row = null;
+            Dictionary<string, object> row = null;
             if (long.TryParse(url.LastPathSegment, out id))
             {
                 Table(Parent(url)).TryGetValue(id, out row);
@@ -61,19 +86,21 @@ namespace Android.Content
             return row;
         }
 
+        private sealed class Store
+        {
+            public long LastId { get; set; }
+
+            public Dictionary<string, SortedDictionary<long, Dictionary<string, object>>> Tables { get; set; } = new Dictionary<string, SortedDictionary<long, Dictionary<string, object>>>();
+        }
+
         private sealed class Cursor : Java.Lang.Object, ICursor
         {
-            private readonly List<ContentValues> _rows;
-
-            public Cursor(List<ContentValues> rows)
+            public Cursor(int count)
             {
-                _rows = rows;
+                Count = count;
             }
 
-            public int Count
-            {
-                get { return _rows.Count; }
-            }
+            public int Count { get; }
 
             public void Close()
             {
@@ -83,21 +110,21 @@ namespace Android.Content
 
     public sealed partial class ContentValues : Java.Lang.Object
     {
-        private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        internal Dictionary<string, object> Values { get; } = new Dictionary<string, object>();
 
         public void Put(string key, string value)
         {
-            _values[key] = value;
+            Values[key] = value;
         }
 
         public void Put(string key, int value)
         {
-            _values[key] = value;
+            Values[key] = value;
         }
 
         public void Put(string key, long value)
         {
-            _values[key] = value;
+            Values[key] = value;
         }
     }
 
