@@ -50,6 +50,17 @@ namespace AlroNia.Tests
             return Host.WaitIdle();
         }
 
+        /// <summary>The app's process ends: its programme stops listening for a culture change, earlier apps are let go.</summary>
+        internal static void End()
+        {
+            var menu = Xamarin.Forms.Application.Current?.MainPage as Xamarin.Forms.MasterDetailPage;
+            var programme = (menu?.Detail as Xamarin.Forms.NavigationPage)?.RootPage.BindingContext;
+            if (programme != null)
+                Xamarin.Forms.MessagingCenter.Unsubscribe<AlroNia.Core.Managers.CallelorSettingsManager>(programme, "DidChangeAppCulture");
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+        }
+
         /// <summary>Waits, at most the host's idle timeout, for what the app shows or does after its screen went quiet.</summary>
         protected static void Until(Func<bool> done)
         {

@@ -13,6 +13,8 @@ namespace AlroNia.Tests
         [Fact]
         public void UpdateAppCultureSwitchesTheTextsAndResetsTheFilters()
         {
+            // An earlier test's app would sync its programme on each change of culture.
+            AppTests.End();
             Stubs.AppFolder.Path = Path.Combine(Path.GetTempPath(), "alronia-tests", Guid.NewGuid().ToString("N"));
             var manager = new CallelorSettingsManager(null);
 

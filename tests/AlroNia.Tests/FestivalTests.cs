@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Activity = AlroNia.Core.Data.Activity;
-using AlroNia.Core.Managers;
 using AlroNia.Core.Repositories;
 using AlroNia.Core.ViewModels;
 using AltBeaconOrg.BoundBeacon;
@@ -30,17 +29,11 @@ namespace AlroNia.Tests
             FlurlHttp.GlobalSettings.BeforeCall = call => { lock (_calls) _calls.Add(call.Request.Method + " " + call.Request.RequestUri.PathAndQuery); };
         }
 
-        /// <summary>The app's process ends: its programme stops listening for a culture change, earlier apps are let go.</summary>
         public void Dispose()
         {
             FlurlHttp.GlobalSettings.BeforeCall = null;
             BeaconManager.Host.Lose(Uuid, 12, 1);
-            var menu = Xamarin.Forms.Application.Current?.MainPage as Xamarin.Forms.MasterDetailPage;
-            var programme = (menu?.Detail as Xamarin.Forms.NavigationPage)?.RootPage.BindingContext;
-            if (programme != null)
-                Xamarin.Forms.MessagingCenter.Unsubscribe<CallelorSettingsManager>(programme, "DidChangeAppCulture");
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
+            End();
         }
 
         /// <summary>Welcome, festival, persona "everyone": the programme.</summary>
