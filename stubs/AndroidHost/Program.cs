@@ -8,9 +8,14 @@
 //   notifications | open N                 list the posted notifications | tap number N
 //   bluetooth on|off | location on|off     switch Bluetooth or location
 //   resume                                 the app comes back to the front
+//   debug sites|activities                 a developer opens the sites' or activities' debug page
 namespace AndroidHost
 {
     using System;
+    using AlroNia.Core.Managers;
+    using AlroNia.Core.Repositories;
+    using AlroNia.Core.Web;
+    using AlroNia.Forms.Pages;
     using AltBeaconOrg.BoundBeacon;
     using Android.App;
     using Android.Content;
@@ -77,6 +82,11 @@ namespace AndroidHost
                 case "bluetooth": BeaconManager.Host.IsBluetoothOn = text == "on"; break;
                 case "location": CrossGeolocator.Current.IsGeolocationEnabled = text == "on"; break;
                 case "resume": Stubs.Host.Activity.Resume(); break;
+                case "debug":
+                    // Built over the app's database as App.Init builds its managers.
+                    var repositories = new RepositoriesContainer(Xamarin.Forms.DependencyService.Get<ISqlite>());
+                    Stubs.Host.Push(text == "sites" ? new TestSitesDataPage(new SitesManager(new OAuth2WebClient(), repositories)) : new TestActivitiesDataPage(new ActivitiesManager(repositories)));
+                    break;
                 default: Console.WriteLine("(unknown event: " + command + ")"); break;
             }
         }

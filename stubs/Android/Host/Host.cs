@@ -12,13 +12,15 @@
 //   Tap(text)                 taps what shows that text: a button, a tab, a toolbar item, a list or
 //                             table row, a label or image under a tap gesture, a map pin's label,
 //                             an open alert's button, a switch ("TEXT switch" flips the switch shown
-//                             next to TEXT). Exact text first, else the first containing it.
+//                             next to TEXT), a carousel's image (swipes to its next page). Exact
+//                             text first, else the first containing it.
 //   Type(text)                types into the first search bar or entry and presses enter.
 //   Pick(text)                chooses that item in the picker offering it.
 //   Refresh()                 pulls the first pull-to-refresh list.
 //   Answer(text)              answers the open alert or action sheet with that button.
 //   Back()                    the back key: closes an alert, the menu, a modal page or a pushed page.
 //   Menu()                    opens or closes the master-detail menu.
+//   Push(page)                pushes a page onto the navigation on screen (a debug page).
 //   Activity                  the Forms activity on screen; Native(element) the renderer or cell
 //                             view made for an element (native controls record what was set on them).
 //   Print, IdleTimeout, Quiet, OpenedUris, Errors (exceptions thrown by renderers or page events).
@@ -49,12 +51,13 @@ namespace Stubs
         private static bool _dirty;
         private static string _printed;
 
-        /// <summary>Page.DisplayAlert and DisplayActionSheet reach the platform as messages.</summary>
+        /// <summary>Page.DisplayAlert and DisplayActionSheet reach the platform as messages; the maps plugin is the phone's.</summary>
         static Host()
         {
             // A touch blocks its thread until the app is idle while the app's awaits resume on the
             // thread pool: enough pool threads at once, so none of them waits for the pool to grow.
             ThreadPool.SetMinThreads(32, 32);
+            ExternalMaps.Plugin.CrossExternalMaps.Current = new ExternalMaps.Plugin.ExternalMapsAndroid();
             MessagingCenter.Subscribe<Page, AlertArguments>(Gate, Page.AlertSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(Gate, Page.ActionSheetSignalName, (page, args) => { lock (Alerts) Alerts.Add(args); });
         }
@@ -158,6 +161,17 @@ namespace Stubs
         {
             var menu = Application.Current?.MainPage as MasterDetailPage ?? throw Missing("a menu");
             Touch(() => menu.IsPresented = !menu.IsPresented);
+        }
+
+        /// <summary>Pushes a page onto the navigation on screen, as a developer opens a debug page.</summary>
+        public static void Push(Page page)
+        {
+            var shown = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
+            while (!(shown is NavigationPage))
+            {
+                shown = (shown as MasterDetailPage)?.Detail ?? (shown as TabbedPage)?.CurrentPage ?? throw Missing("a navigation page");
+            }
+            Touch(() => shown.Navigation.PushAsync(page));
         }
 
         public static void Back()
@@ -476,6 +490,20 @@ namespace Stubs
             {
                 RenderPage(menu.IsPresented ? menu.Master : menu.Detail, shot, toolbar);
             }
+            else if (page is CarouselPage carousel && carousel.Children.Count > 0)
+            {
+                // The title bar shows the carousel's title, the first child until a swipe; tapping the
+                // child's image swipes to the next child.
+                var current = carousel.CurrentPage ?? carousel.Children[0];
+                shot.Line("== " + carousel.Title + " ==");
+                var from = shot.Targets.Count;
+                RenderPage(current, shot, toolbar);
+                var next = carousel.Children.SkipWhile(p => p != current).Skip(1).FirstOrDefault() ?? current;
+                foreach (var target in shot.Targets.Skip(from).Where(t => t.Kind == "image"))
+                {
+                    target.Act = () => carousel.CurrentPage = next;
+                }
+            }
             else if (page != null)
             {
                 if (!string.IsNullOrEmpty(page.Title))
@@ -718,17 +746,18 @@ namespace Stubs
             return gesture == null ? (Action)null : () => gesture.SendTapped(owner);
         }
 
-        /// <summary>The element or the nearest parent that a tap gesture covers as a whole.</summary>
+        /// <summary>The element or the nearest parent that a tap gesture (or a carousel's swipe) covers as a whole.</summary>
         private static Element Covered(Element element)
         {
-            for (var e = element; e != null && !(e is Cell) && !(e is Page); e = e.Parent)
+            var e = element;
+            for (; e != null && !(e is Cell) && !(e is Page); e = e.Parent)
             {
                 if (Tapper(e) != null)
                 {
                     return e;
                 }
             }
-            return null;
+            return e?.Parent is CarouselPage ? e : null;
         }
 
         /// <summary>
