@@ -492,17 +492,9 @@ namespace Stubs
             }
             else if (page is CarouselPage carousel && carousel.Children.Count > 0)
             {
-                // The title bar shows the carousel's title, the first child until a swipe; tapping the
-                // child's image swipes to the next child.
-                var current = carousel.CurrentPage ?? carousel.Children[0];
+                // The title bar shows the carousel's title, the first child until a swipe.
                 shot.Line("== " + carousel.Title + " ==");
-                var from = shot.Targets.Count;
-                RenderPage(current, shot, toolbar);
-                var next = carousel.Children.SkipWhile(p => p != current).Skip(1).FirstOrDefault() ?? current;
-                foreach (var target in shot.Targets.Skip(from).Where(t => t.Kind == "image"))
-                {
-                    target.Act = () => carousel.CurrentPage = next;
-                }
+                RenderPage(carousel.CurrentPage ?? carousel.Children[0], shot, toolbar);
             }
             else if (page != null)
             {
@@ -738,10 +730,17 @@ namespace Stubs
             }
         }
 
-        /// <summary>The nearest tap gesture covering the element, up to its cell or page.</summary>
+        /// <summary>The nearest tap gesture covering the element, up to its cell or page (on a carousel's page, a swipe).</summary>
         private static Action TapOf(Element element)
         {
-            var owner = Tapper(Covered(element));
+            var covered = Covered(element);
+            if (covered?.Parent is CarouselPage carousel)
+            {
+                // A tap on a carousel's page swipes to the next page; the last one stays.
+                var next = carousel.Children.SkipWhile(p => p != covered).Skip(1).FirstOrDefault() ?? (ContentPage)covered;
+                return () => carousel.CurrentPage = next;
+            }
+            var owner = Tapper(covered);
             var gesture = owner?.GestureRecognizers.OfType<TapGestureRecognizer>().First();
             return gesture == null ? (Action)null : () => gesture.SendTapped(owner);
         }
