@@ -2,11 +2,15 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using AlroNia.Core.Services;
 using AlroNia.Droid;
 using AlroNia.Droid.Services;
 using Android.App;
 using Android.Content;
+using Flurl.Http;
+using Flurl.Http.Configuration;
 using Geolocator.Plugin;
 using Geolocator.Plugin.Abstractions;
 using Stubs;
@@ -67,6 +71,23 @@ namespace AlroNia.Tests
             var clock = Stopwatch.StartNew();
             while (!done() && clock.Elapsed < Host.IdleTimeout)
                 Thread.Sleep(50);
+        }
+
+        /// <summary>Runs with every connection refused: the proxy the app's requests go through is gone.</summary>
+        protected static T Refused<T>(Func<T> run)
+        {
+            var proxy = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+            FlurlHttp.GlobalSettings.FlurlClientFactory = new PerHostFlurlClientFactory();
+            try
+            {
+                return run();
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = proxy;
+                FlurlHttp.GlobalSettings.FlurlClientFactory = new PerHostFlurlClientFactory();
+            }
         }
 
         protected static string Tap(string text)

@@ -19,7 +19,6 @@ using Android.Content;
 using Android.Graphics.Drawables;
 using Android.OS;
 using Flurl.Http;
-using Flurl.Http.Configuration;
 using Geolocator.Plugin;
 using Stubs;
 using Xamarin;
@@ -344,23 +343,6 @@ namespace AlroNia.Tests
             children = element is Xamarin.Forms.TableView table ? table.Root.SelectMany(section => section)
                 : element is Xamarin.Forms.TabbedPage tabs ? new[] { tabs.CurrentPage } : children;
             return children.Where(e => e != null).SelectMany(OnScreen).Prepend(element);
-        }
-
-        /// <summary>Runs with every connection refused: the proxy the app's requests go through is gone.</summary>
-        static T Refused<T>(Func<T> run)
-        {
-            var proxy = HttpClient.DefaultProxy;
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
-            FlurlHttp.GlobalSettings.FlurlClientFactory = new PerHostFlurlClientFactory();
-            try
-            {
-                return run();
-            }
-            finally
-            {
-                HttpClient.DefaultProxy = proxy;
-                FlurlHttp.GlobalSettings.FlurlClientFactory = new PerHostFlurlClientFactory();
-            }
         }
     }
 }

@@ -54,6 +54,13 @@ namespace AlroNia.Tests
             var list = City();
             InOrder(list, "- Boekhandel De Kade | Boeken en kaarten | 678 m", "- Café Stratum | Eetcafé met terras | 1.48 km", "- Atelier Noord | Keramiek");
 
+            // A sync that fails (no connection) still lets the next refresh run.
+            var sites = (SitesViewModel)((Xamarin.Forms.NavigationPage)((Xamarin.Forms.TabbedPage)Xamarin.Forms.Application.Current.MainPage).Children[0]).RootPage.BindingContext;
+            Assert.NotNull(Refused(() => Record.ExceptionAsync(sites.SyncSites).Result));
+            Assert.False(sites.IsBusy);
+            while (Host.Screen.Contains("[alert] Geen verbinding"))
+                Host.Answer("OK");
+
             var calls = new List<string>();
             FlurlHttp.GlobalSettings.BeforeCall = call => { lock (calls) calls.Add(call.Request.RequestUri.AbsolutePath); };
             Host.Refresh();
@@ -100,6 +107,21 @@ namespace AlroNia.Tests
             CrossGeolocator.Current.CurrentPosition = new Geolocator.Plugin.Abstractions.Position { Latitude = 51.4301, Longitude = 5.4822 };
             Host.Refresh();
             InOrder(Host.Screen, "Café Stratum | Eetcafé met terras | 0 m", "Boekhandel De Kade | Boeken en kaarten | 1.54 km");
+
+            // Started with location off; the first position comes while a filter hides sites: they get their distance too.
+            CrossGeolocator.Current.IsGeolocationEnabled = false;
+            Start();
+            Host.Answer("OK");
+            Tap("Naar de stadsgids");
+            Tap("filterButtonIcon.png");
+            Tap("Horeca");
+            Tap("doneButtonIcon.png");
+            CrossGeolocator.Current.IsGeolocationEnabled = true;
+            Tap("Café Stratum");
+            Host.Back();
+            Tap("filterButtonIcon.png");
+            Tap("Alle locaties");
+            InOrder(Tap("doneButtonIcon.png"), "Café Stratum | Eetcafé met terras | 0 m", "Boekhandel De Kade | Boeken en kaarten | 1.54 km");
         }
 
         [Fact]

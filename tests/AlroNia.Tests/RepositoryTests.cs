@@ -75,6 +75,16 @@ namespace AlroNia.Tests
         }
 
         [Fact]
+        public async Task DeleteAllAsyncWithAPredicateDeletesTheMatchingRowsOnly()
+        {
+            await _repositories.ActivitiesRepository.InsertAllAsync(new[] { new Activity { Id = 1 }, new Activity { Id = 2 }, new Activity { Id = 3 } });
+
+            await _repositories.ActivitiesRepository.DeleteAllAsync(a => a.Id != 2);
+
+            Assert.Equal(2, (await _repositories.ActivitiesRepository.GetAllAsync()).Single().Id);
+        }
+
+        [Fact]
         public async Task CountAsyncAppliesTheWhereClause()
         {
             await _repositories.ActivitiesRepository.InsertAllAsync(new[] { new Activity { Id = 1 }, new Activity { Id = 2, LastModified = "1433000000" }, new Activity { Id = 3 } });

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -8,6 +9,7 @@ using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using AlroNia.Core.Configuration;
+using AlroNia.Core.Helpers;
 using AlroNia.Core.Managers;
 using AlroNia.Core.Repositories;
 using AlroNia.Core.Services;
@@ -130,6 +132,17 @@ namespace AlroNia.Tests
             Assert.False(await manager.AreAllActivitiesSynced());
             var detail = await manager.SyncActivity(359);
             Assert.Equal(("Professional", 12.5, true), (detail.TargetGroup, detail.RegistrationCost, detail.RegistrationRequired));
+            // A cost sent as text reads the same on a phone whose culture writes a decimal comma.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("nl-NL");
+            try
+            {
+                Assert.Equal(12.5, Parser.ParseActivity(File.ReadAllText(Path.Combine(_f.DataDir, "events", "359.nl.json")).Replace("12.5", "\"12.50\"")).RegistrationCost);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
             Assert.NotNull((await _f.Repositories.ActivitiesRepository.GetByIdAsync(359)).LastModified);
         }
 

@@ -358,7 +358,7 @@ namespace AlroNia.Core.Helpers
                 Title = activityJson["title"].ToString(),
                 Description = activityJson["body"].ToString(),
                 TargetGroup = activityJson["targetgroup"].ToString(),
-                RegistrationCost = double.Parse(activityJson["costs"].ToString()),
+                RegistrationCost = (double)activityJson["costs"],
                 RegistrationType = activityJson["registration_type"].ToString(),
                 RegistrationRequired = bool.Parse(activityJson["registration_required"].ToString()),
                 Website = activityJson["website"].ToString()

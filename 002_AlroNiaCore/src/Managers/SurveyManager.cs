@@ -53,9 +53,10 @@ namespace AlroNia.Core.Managers
 
             var formContent = new FormUrlEncodedContent (parameters);
 
-            // Network failures surface as exceptions from PostAsync and reach the caller. The
+            // Network failures and error statuses surface as exceptions and reach the caller. The
             // continuation does not resume on the calling context.
             var response = await client.PostAsync (uri, formContent).ConfigureAwait(false);
+            response.EnsureSuccessStatusCode ();
         }
 
         /// <summary>
@@ -131,6 +132,7 @@ namespace AlroNia.Core.Managers
             var formContent = new FormUrlEncodedContent (parameters);
 
             var response = await client.PostAsync (uri, formContent).ConfigureAwait (false);
+            response.EnsureSuccessStatusCode ();
         }
     }
 }

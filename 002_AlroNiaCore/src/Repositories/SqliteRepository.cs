@@ -212,7 +212,7 @@ namespace AlroNia.Core.Repositories {
 
       // The search runs under its own lock acquisition, finished before the delete loop takes the
       // lock. Rows added between the two steps are not deleted.
-      var items = await FindAllAsync(expr1);
+      var items = (await GetAllAsync()).Where(expr1.Compile());
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
         var enumerator = items.GetEnumerator();
 

@@ -125,20 +125,21 @@ namespace AlroNia.Core.ViewModels
 				return;
 			
 			IsBusy = true;
+			try {
+				var tasks = new List<Task> ();
+				// Only activities already loaded as pins are synced, so with an empty list nothing is
+				// synced before the reload.
+				foreach (var item in _allActivityMapPins) {
+					tasks.Add (_activitiesManager.SyncActivity (item.Activity.Id));
+				}
 
-			var tasks = new List<Task> ();
-			// Only activities already loaded as pins are synced, so with an empty list nothing is
-			// synced before the reload.
-			foreach (var item in _allActivityMapPins) {
-				tasks.Add (_activitiesManager.SyncActivity (item.Activity.Id));
+				// All syncs run in parallel, and the local reload waits for every one of them.
+				await Task.WhenAll (tasks);
+
+				await LoadLocalActivities ();
+			} finally {
+				IsBusy = false;
 			}
-
-			// All syncs run in parallel, and the local reload waits for every one of them.
-			await Task.WhenAll (tasks);
-
-			await LoadLocalActivities ();
-
-			IsBusy = false;
 		}
 
 		public override async Task LoadLocalActivities()

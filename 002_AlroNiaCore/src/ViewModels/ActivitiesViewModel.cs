@@ -113,15 +113,13 @@ namespace AlroNia.Core.ViewModels
 			IsBusy = true;
 
 			// Sync list of activities
-            var syncSuccesful = await _activitiesManager.SyncActivitiesList().ConfigureAwait(false);
+            var syncSuccesful = await _activitiesManager.SyncActivitiesList();
 
             // Sync CALLELOR Smart spaces
             if (syncSuccesful)
             {
-                // Runs after a ConfigureAwait(false) await, so it may continue off the UI thread
-                // while it raises property changes.
                 await LoadLocalActivities();
-                await _callelorSmartSpacesManager.SyncCallelorSmartSpaces().ConfigureAwait(false);
+                await _callelorSmartSpacesManager.SyncCallelorSmartSpaces();
             }
 
 			IsBusy = false;
@@ -139,24 +137,28 @@ namespace AlroNia.Core.ViewModels
             }
 
             IsBusy = true;
-
-            var syncActivityTasks = new List<Task>();
-
-            // Throws if LoadLocalActivities has not yet filled the list, because the field is null
-            // until then.
-            foreach (var activityViewModel in _allActivityViewModels)
+            try
             {
-                var task = _activitiesManager.SyncActivity(activityViewModel.Activity.Id);
-                syncActivityTasks.Add(task);
+                var syncActivityTasks = new List<Task>();
+
+                // Throws if LoadLocalActivities has not yet filled the list, because the field is null
+                // until then.
+                foreach (var activityViewModel in _allActivityViewModels)
+                {
+                    var task = _activitiesManager.SyncActivity(activityViewModel.Activity.Id);
+                    syncActivityTasks.Add(task);
+                }
+
+                // If any single activity sync fails, WhenAll throws to the caller; IsBusy is still
+                // reset below, so a later sync runs.
+                await Task.WhenAll(syncActivityTasks);
+
+                await LoadLocalActivities();
             }
-
-            // If any single activity sync fails, WhenAll throws and IsBusy stays true, which then
-            // blocks every later sync.
-            await Task.WhenAll(syncActivityTasks);
-
-            await LoadLocalActivities();
-
-            IsBusy = false;
+            finally
+            {
+                IsBusy = false;
+            }
         }
 
 		/// <summary>

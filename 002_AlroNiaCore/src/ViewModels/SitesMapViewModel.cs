@@ -152,9 +152,7 @@ namespace AlroNia.Core.ViewModels
 
         public override async Task SyncSites()
         {
-            // After ConfigureAwait(false) the rest may run off the UI thread, including the
-            // property change notifications and the reload command.
-            await _sitesManager.SyncSites().ConfigureAwait(false);
+            await _sitesManager.SyncSites();
             await LoadLocalSites();
             MessagingCenter.Send<SitesBaseViewModel>(this, "DidSyncSites");
         }

@@ -211,12 +211,17 @@ namespace AlroNia.Core.ViewModels
                 return;
 
             IsBusy = true;
+            try
+            {
+                await _sitesManager.SyncSites();
 
-            await _sitesManager.SyncSites().ConfigureAwait(false);
-
-            await LoadLocalSites();
-
-            IsBusy = false;
+                await LoadLocalSites();
+            }
+            finally
+            {
+                // A failed sync still lets the next refresh run; the exception goes to the caller.
+                IsBusy = false;
+            }
 
             // Sent only after the reload finishes and IsBusy has been cleared.
             MessagingCenter.Send(this, "DidSyncSites");
@@ -270,31 +275,36 @@ namespace AlroNia.Core.ViewModels
 			}
 
             IsUpdatingLocation = true;
-
-			locator.DesiredAccuracy = 100;
-
-            // Times out after 60000 ms, which is 60 seconds.
-            var position = await locator.GetPositionAsync(60000);
-
-            if (position != null)
+            try
             {
-                // Only the currently shown sites get new distances.
-                foreach (var site in SiteViewModels)
+				locator.DesiredAccuracy = 100;
+
+                // Times out after 60000 ms, which is 60 seconds.
+                var position = await locator.GetPositionAsync(60000);
+
+                if (position != null)
                 {
-                    double distance = DistanceCalculator.GetDistance(position.Latitude, position.Longitude, site.Site.Address.Latitude, site.Site.Address.Longitude);
-                    site.DistranceToCurrentLocation = distance;
+                    // Every loaded site gets its distance, also those a filter or search hides now.
+                    foreach (var site in allSiteViewModels)
+                    {
+                        double distance = DistanceCalculator.GetDistance(position.Latitude, position.Longitude, site.Site.Address.Latitude, site.Site.Address.Longitude);
+                        site.DistranceToCurrentLocation = distance;
+                    }
+
+					// Set only when a position was obtained, so a failed lookup leaves the next
+					// periodic call eligible.
+					_lastLocationUpdate = DateTime.Now;
+
+                    // Reapplies the saved filter and sort, which replaces any search result.
+                    FilterAndSortLocalSites();
+
                 }
-
-				// Set only when a position was obtained, so a failed lookup leaves the next
-				// periodic call eligible.
-				_lastLocationUpdate = DateTime.Now;
-
-                // Reapplies the saved filter and sort, which replaces any search result.
-                FilterAndSortLocalSites();
-
             }
-
-            IsUpdatingLocation = false;
+            finally
+            {
+                // Reset even when GetPositionAsync throws; the exception still goes to the caller.
+                IsUpdatingLocation = false;
+            }
 		}
 
         public virtual void OnPropertyChanged(string propertyName)
