@@ -292,6 +292,10 @@ namespace AlroNia.Tests
             // The menu's spacing cell, an ImageCell (so a TextCell) without text, is hidden.
             var spacing = (Android.Views.ViewGroup)Host.Native(seen.OfType<Xamarin.Forms.TextCell>().Single());
             Assert.Equal("Gone 0", spacing.Visibility + " " + spacing.ChildCount);
+            // The list gives that view back for a cell with text: the cell gets a view of its own.
+            var renderer = (CellRenderer)Activator.CreateInstance(Host.Renderers[typeof(Xamarin.Forms.TextCell)]);
+            var shown = (Android.Views.ViewGroup)renderer.GetCell(new Xamarin.Forms.TextCell { Text = "Programma" }, spacing, null, Host.Activity);
+            Assert.Equal("Visible 2", shown.Visibility + " " + shown.ChildCount);
         }
 
         static void Festival()

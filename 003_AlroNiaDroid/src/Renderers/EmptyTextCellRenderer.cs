@@ -14,6 +14,12 @@ namespace AlroNia.Droid.Renderers
         /// </summary>
         protected override global::Android.Views.View GetCellCore(Cell item, global::Android.Views.View convertView, ViewGroup parent, Context context)
         {
+            // A view collapsed for an empty cell has lost its children, so it is not reused.
+            if (convertView != null && convertView.Visibility == ViewStates.Gone)
+            {
+                convertView = null;
+            }
+
             var cell = base.GetCellCore(item, convertView, parent, context) as ViewGroup;
 
             // Assumes the cell is a TextCell; any other cell type makes this cast yield null.

@@ -156,16 +156,31 @@ namespace Xamarin.Forms.Platform.Android
     {
     }
 
-    /// <summary>A text cell's view: a group holding its text and detail.</summary>
+    /// <summary>
+    /// A text cell's view: a group holding its text and detail. As on Android, a view the list gives
+    /// back (convertView) is reused: its two text views get the new cell's texts.
+    /// </summary>
     public class TextCellRenderer : CellRenderer
     {
         protected override AView GetCellCore(Cell item, AView convertView, AViewGroup parent, AContext context)
         {
             var cell = (TextCell)item;
-            var view = new AViewGroup(context);
-            view.AddView(new global::Android.Widget.TextView(context) { Text = cell.Text });
-            view.AddView(new global::Android.Widget.TextView(context) { Text = cell.Detail });
+            var view = convertView as TextCellView ?? new TextCellView(context);
+            view.Text.Text = cell.Text;
+            view.Detail.Text = cell.Detail;
             return view;
+        }
+
+        private sealed class TextCellView : AViewGroup
+        {
+            public readonly global::Android.Widget.TextView Text, Detail;
+
+            public TextCellView(AContext context)
+                : base(context)
+            {
+                AddView(Text = new global::Android.Widget.TextView(context));
+                AddView(Detail = new global::Android.Widget.TextView(context));
+            }
         }
     }
 }
