@@ -238,6 +238,9 @@ namespace AlroNia.Tests
         {
             Assert.Contains("Kies cijfer", City("Ok"));
             Host.Pick("8");
+            // Without a connection the score is not sent: the page stays open to send it again.
+            Assert.Contains("[alert] Geen verbinding", Refused(() => Tap("doneButtonIcon.png")));
+            Host.Answer("OK");
             Assert.Contains("tabs: *Locaties*", Tap("doneButtonIcon.png"));
             Assert.Contains(Server.Posted("/YOUR_DEV_SURVEY_FORM_ID/formResponse").Result, p => (string)p["entry.1056605083"] == "8");
 

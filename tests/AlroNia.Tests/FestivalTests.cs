@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Activity = AlroNia.Core.Data.Activity;
+using AlroNia.Core.Helpers;
 using AlroNia.Core.Repositories;
 using AlroNia.Core.ViewModels;
 using AltBeaconOrg.BoundBeacon;
@@ -125,6 +126,13 @@ namespace AlroNia.Tests
             var all = Tap("WO 3/6");
             Assert.Contains("Workshop prototypes", all);
             Assert.Contains("Avondconcert", all);
+
+            // The day chosen on the list is the map's too: tapping it there clears it.
+            Tap("MA 1/6");
+            Tap("activityShowMapButtonIcon.png");
+            Tap("MA 1/6");
+            Until(() => Host.Screen.Contains("pin: Avondconcert"));
+            Assert.Contains("pin: Avondconcert", Host.Screen);
         }
 
         [Fact]
@@ -159,6 +167,12 @@ namespace AlroNia.Tests
             Assert.Contains("# OVERIGE ACTIVITEITEN\n- Kinderatelier", filtered);
             Assert.DoesNotContain("Ontwerpgesprekken", filtered);
             Assert.DoesNotContain("Avondconcert", filtered);
+
+            // A saved value that no option matches (an earlier version's text) is kept when its group is left alone.
+            Settings.SelectedActivityCostFilter = "Gratis en betaald";
+            Tap("activityFilterButtonIcon.png");
+            Assert.Contains("# STUDENT", Tap("callelorOkNavigationBarIcon.png"));
+            Assert.Equal("Gratis en betaald", Settings.SelectedActivityCostFilter);
         }
 
         [Fact]
@@ -187,6 +201,10 @@ namespace AlroNia.Tests
             var detail = Tap("Ontwerpgesprekken");
             Assert.Contains(new DateTime(2015, 6, 1).ToString("D").ToUpper() + " Ontwerpgesprekken Hal A 14:30 - 15:30 Gratis | No registration required", detail);
             Assert.Contains("Over Ontwerpgesprekken.", detail);
+            // A picture given no address and then one shows that one.
+            var picture = new Forms.Views.WebCacheImage("activityDetailPlaceHolderImage.png") { SourceUri = "" };
+            picture.SourceUri = "http://localhost:5080/images/dot.png";
+            Assert.Equal(picture.SourceUri, ((Xamarin.Forms.UriImageSource)picture.Image.Source).Uri.OriginalString);
 
             Tap("activityDetailContactTabImage.png");
             Host.Answer("E-mail sturen");
@@ -334,6 +352,8 @@ namespace AlroNia.Tests
             Assert.Contains("Kies eerst een score", Tap("callelorOkNavigationBarIcon.png"));
             Host.Answer("Klaar");
             Host.Pick("8");
+            Assert.Contains("[alert] Geen verbinding", Refused(() => Tap("callelorOkNavigationBarIcon.png")));
+            Host.Answer("OK");
             Tap("callelorOkNavigationBarIcon.png");
             var form = Assert.Single(Server.Posted("YOUR_DEV_EVENT_SURVEY_FORM_ID/formResponse").Result, p => (string)p["entry.535060547"] == "3");
             Assert.Equal("8", (string)form["entry.1056605083"]);

@@ -92,7 +92,7 @@ namespace AlroNia.Forms.Pages
 			relLayout.Children.Add(
 				_map, 
 				Constraint.Constant(0), Constraint.Constant(55), 
-				Constraint.RelativeToParent(p => p.Width), Constraint.RelativeToParent(p => p.Height)
+				Constraint.RelativeToParent(p => p.Width), Constraint.RelativeToParent(p => p.Height - 55)
 			);
 
 			// iOS
@@ -190,8 +190,15 @@ namespace AlroNia.Forms.Pages
 			// answer.
 			locator.DesiredAccuracy = 500;
 
-			// Waits at most 10000 ms, which is 10 seconds, for a position.
-			var positionReceived = await locator.GetPositionAsync (10000);
+			// Waits at most 10000 ms, which is 10 seconds, for a position. Without one (no permission
+			// or no fix in time) the map stays where it is.
+			Geolocator.Plugin.Abstractions.Position positionReceived;
+			try {
+				positionReceived = await locator.GetPositionAsync (10000);
+			} catch (Exception) {
+				await DisplayAlert (AppResources.LocationServicesUnavailableAlertTitle, AppResources.LocationServicesUnavailableAlertMessage, AppResources.GenralOkAction);
+				return;
+			}
 			var positionMine = new Position(positionReceived.Latitude,  positionReceived.Longitude);
 
 			// The view shows a 750 m radius around the visitor.

@@ -295,10 +295,10 @@ namespace AlroNia.Forms.Pages
         private void FilterToolBarItemOnClicked(object sender, EventArgs eventArgs)
         {
             // Settings are written before the page is popped and before FilterCommand runs, so the
-            // refresh reads the new values.
-            Settings.SelectedActivityCategoryFilter = this._selectedCategoryFilterOption.Text;
-            Settings.SelectedActivityRegistraionFilter = this._selectedRegistrationFilterOption.Text;
-            Settings.SelectedActivityCostFilter = this._selectedCostFilterOption.Text;
+            // refresh reads the new values. A group with no option selected keeps its saved value.
+            Settings.SelectedActivityCategoryFilter = this._selectedCategoryFilterOption?.Text ?? Settings.SelectedActivityCategoryFilter;
+            Settings.SelectedActivityRegistraionFilter = this._selectedRegistrationFilterOption?.Text ?? Settings.SelectedActivityRegistraionFilter;
+            Settings.SelectedActivityCostFilter = this._selectedCostFilterOption?.Text ?? Settings.SelectedActivityCostFilter;
 
             this.Navigation.PopModalAsync();
 

@@ -181,9 +181,17 @@ namespace AlroNia.Forms.Pages
             }
             else
             {
-                // The page is closed only after the send completes, so a failing send throws out
-                // of this async void handler and the page stays open.
-                await _surveyManager.SendSurvey(_callelorSmartSpaceId, _selectedScore);
+                // The page is closed only after the send completes; a failing send shows the
+                // network alert and the page stays open, so the visitor can send again.
+                try
+                {
+                    await _surveyManager.SendSurvey(_callelorSmartSpaceId, _selectedScore);
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert(AppResources.NetworkUnavailableAlertTitle, AppResources.NetworkUnavailableAlertMessage, AppResources.GenralOkAction);
+                    return;
+                }
                 await Navigation.PopModalAsync();
             }
         }

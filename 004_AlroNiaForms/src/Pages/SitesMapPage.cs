@@ -78,7 +78,7 @@ namespace AlroNia.Forms.Pages
 					Image = (FileImageSource)ImageSource.FromFile("zoomToCurrentLocationButtonImage")
 				};
 
-				currentLocationZoomToggleButton.Clicked += (object sender, EventArgs args) => zoomToCurrentLocation();
+				currentLocationZoomToggleButton.Clicked += async (object sender, EventArgs args) => await zoomToCurrentLocation();
 
 				relativeLayout.Children.Add(currentLocationZoomToggleButton, Constraint.RelativeToParent(p => p.Width - 50),
 				Constraint.RelativeToParent(p => p.Height - 50),
@@ -159,7 +159,17 @@ namespace AlroNia.Forms.Pages
 			// Accuracy is in meters; the position request below times out after 10000 ms.
 			locator.DesiredAccuracy = 500;
 
-			var position = await locator.GetPositionAsync(10000);
+			// Without a position (no permission or no fix in time) the map stays where it is.
+			Geolocator.Plugin.Abstractions.Position position;
+			try
+			{
+				position = await locator.GetPositionAsync(10000);
+			}
+			catch (Exception)
+			{
+				await DisplayAlert(AppResources.LocationServicesUnavailableAlertTitle, AppResources.LocationServicesUnavailableAlertMessage, AppResources.GenralOkAction);
+				return;
+			}
 
 			var center = new Position(position.Latitude, position.Longitude);
 			// Shows roughly 750 m around the user, for example about 1.5 km across.

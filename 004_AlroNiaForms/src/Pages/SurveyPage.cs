@@ -138,10 +138,18 @@ namespace AlroNia.Forms.Pages
 				return;
 			}
 
-			await _surveyManager.SendSurvey (_selectedScore);
+			// The page closes only after SendSurvey completes; if it throws, the network alert
+			// shows and the page stays open.
+			try
+			{
+				await _surveyManager.SendSurvey (_selectedScore);
+			}
+			catch (System.Exception)
+			{
+				await DisplayAlert(AppResources.NetworkUnavailableAlertTitle, AppResources.NetworkUnavailableAlertMessage, AppResources.GenralOkAction);
+				return;
+			}
 
-			// The page closes only after SendSurvey completes; if it throws, the async void
-			// handler lets the exception escape.
 			await Navigation.PopModalAsync();
 		}
 	}

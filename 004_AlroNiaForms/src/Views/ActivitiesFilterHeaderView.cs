@@ -31,9 +31,10 @@ namespace AlroNia.Forms.Views
 			Content = _menuRelativeLayOut;
 			StartDate = startDateTime;
 			EndDate = endTime;
-			SelectedDate = selectedDateTime;
 			BackgroundColor = Color.White;
 			setUpFilter ();
+			// Set once the buttons exist, so the matching one is highlighted.
+			SelectedDate = selectedDateTime;
 
 		}
 
@@ -162,9 +163,14 @@ namespace AlroNia.Forms.Views
 		}
 		void updateSelectedDayFilterView()
 		{
+			// The highlighted button is also the tracked one, so tapping it clears the filter.
+			_selectedDayFilterSelectionView = null;
 			foreach (var view in _menuRelativeLayOut.Children) {
 				var dateFilterView = (DayFilterSelectionView)view;
 				dateFilterView.IsSelected = dateFilterView.DateTime == SelectedDate;
+				if (dateFilterView.IsSelected) {
+					_selectedDayFilterSelectionView = dateFilterView;
+				}
 			}
 
 		}

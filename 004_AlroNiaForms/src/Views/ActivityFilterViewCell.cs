@@ -140,9 +140,14 @@ namespace AlroNia.Forms.Views
         {
             base.OnBindingContextChanged();
 
-            // The direct cast throws if the context is not an ActivityFilterOption, and a null
-            // context throws on the next line.
+            // The direct cast throws if the context is not an ActivityFilterOption.
             var filterOption = (ActivityFilterOption)this.BindingContext;
+
+            // A list that lets its rows go sets their context to null.
+            if (filterOption == null)
+            {
+                return;
+            }
 
 			// The last option is 20 taller, so its content keeps the normal 45 height and the
 			// extra space stays empty.

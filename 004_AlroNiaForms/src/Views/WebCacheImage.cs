@@ -135,8 +135,7 @@ namespace AlroNia.Forms.Views
             {
                 _showsLoadingIdicator = value;
 
-                // Rebinds on true; on false the binding is dropped and IsRunning keeps whatever
-                // value it last had.
+                // Rebinds on true; on false the binding is dropped and the spinner stops.
                 if (_showsLoadingIdicator)
                 {
                     _loadingActivityIndicator.SetBinding<Image>(ActivityIndicator.IsRunningProperty, i => (object)i.IsLoading);
@@ -144,6 +143,7 @@ namespace AlroNia.Forms.Views
                 else
                 {
 					_loadingActivityIndicator.RemoveBinding(ActivityIndicator.IsRunningProperty);
+					_loadingActivityIndicator.IsRunning = false;
                 }
             }
         }
@@ -167,9 +167,9 @@ namespace AlroNia.Forms.Views
             // A non-empty string must be an absolute URI, since new Uri throws on anything else.
             if (!String.IsNullOrEmpty((string)newValue))
             {
-                // Only the existing source's Uri changes; Image.Source is not set back here, so
-                // after showPlaceholderOnly cleared it a new URL is not displayed.
+                // The source is set back too, as showPlaceholderOnly may have cleared it.
                 cacheImage._uriImageSource.Uri = new Uri((string)newValue);
+                cacheImage.Image.Source = cacheImage._uriImageSource;
             }
             else
             {
