@@ -460,8 +460,7 @@ namespace AltBeaconOrg.BoundBeacon {
 		{
 			global::AltBeaconOrg.BoundBeacon.BeaconParser __this = global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.BeaconParser> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 			global::AltBeaconOrg.BoundBeacon.Beacon p0 = global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.Beacon>(native_p0, JniHandleOwnership.DoNotTransfer);
-			IntPtr __ret = JNIEnv.NewArray (__this.GetBeaconAdvertisementData (p0));
-			return __ret;
+			return JNIEnv.NewArray (__this.GetBeaconAdvertisementData (p0));
 		}
 #pragma warning restore 0169
 
@@ -474,12 +473,10 @@ namespace AltBeaconOrg.BoundBeacon {
 				id_getBeaconAdvertisementData_Lorg_altbeacon_beacon_Beacon_ = JNIEnv.GetMethodID (class_ref, "getBeaconAdvertisementData", "(Lorg/altbeacon/beacon/Beacon;)[B");
 			// The returned Java byte[] is copied into a managed array and its local reference is
 			// released by TransferLocalRef.
-			byte[] __ret;
 			if (GetType () == ThresholdType)
-				__ret = (byte[]) JNIEnv.GetArray (JNIEnv.CallObjectMethod  (Handle, id_getBeaconAdvertisementData_Lorg_altbeacon_beacon_Beacon_, new JValue (p0)), JniHandleOwnership.TransferLocalRef, typeof (byte));
+				return (byte[]) JNIEnv.GetArray (JNIEnv.CallObjectMethod  (Handle, id_getBeaconAdvertisementData_Lorg_altbeacon_beacon_Beacon_, new JValue (p0)), JniHandleOwnership.TransferLocalRef, typeof (byte));
 			else
-				__ret = (byte[]) JNIEnv.GetArray (JNIEnv.CallNonvirtualObjectMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getBeaconAdvertisementData", "(Lorg/altbeacon/beacon/Beacon;)[B"), new JValue (p0)), JniHandleOwnership.TransferLocalRef, typeof (byte));
-			return __ret;
+				return (byte[]) JNIEnv.GetArray (JNIEnv.CallNonvirtualObjectMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "getBeaconAdvertisementData", "(Lorg/altbeacon/beacon/Beacon;)[B"), new JValue (p0)), JniHandleOwnership.TransferLocalRef, typeof (byte));
 		}
 
 		static Delegate cb_longToByteArray_JI;
@@ -534,8 +531,7 @@ namespace AltBeaconOrg.BoundBeacon {
 		{
 			global::AltBeaconOrg.BoundBeacon.BeaconParser __this = global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.BeaconParser> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 			string p0 = JNIEnv.GetString (native_p0, JniHandleOwnership.DoNotTransfer);
-			IntPtr __ret = JNIEnv.ToLocalJniHandle (__this.SetBeaconLayout (p0));
-			return __ret;
+			return JNIEnv.ToLocalJniHandle (__this.SetBeaconLayout (p0));
 		}
 #pragma warning restore 0169
 
@@ -579,8 +575,7 @@ namespace AltBeaconOrg.BoundBeacon {
 		{
 			global::AltBeaconOrg.BoundBeacon.BeaconParser __this = global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.BeaconParser> (jnienv, native__this, JniHandleOwnership.DoNotTransfer);
 			global::Java.Lang.Long p0 = global::Java.Lang.Object.GetObject<global::Java.Lang.Long> (native_p0, JniHandleOwnership.DoNotTransfer);
-			IntPtr __ret = JNIEnv.ToLocalJniHandle (__this.SetMatchingBeaconTypeCode (p0));
-			return __ret;
+			return JNIEnv.ToLocalJniHandle (__this.SetMatchingBeaconTypeCode (p0));
 		}
 #pragma warning restore 0169
 
@@ -592,12 +587,10 @@ namespace AltBeaconOrg.BoundBeacon {
 			if (id_setMatchingBeaconTypeCode_Ljava_lang_Long_ == IntPtr.Zero)
 				id_setMatchingBeaconTypeCode_Ljava_lang_Long_ = JNIEnv.GetMethodID (class_ref, "setMatchingBeaconTypeCode", "(Ljava/lang/Long;)Lorg/altbeacon/beacon/BeaconParser;");
 			// p0 is passed as-is, so a null Long reaches the Java method as null.
-			global::AltBeaconOrg.BoundBeacon.BeaconParser __ret;
 			if (GetType () == ThresholdType)
-				__ret = global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.BeaconParser> (JNIEnv.CallObjectMethod  (Handle, id_setMatchingBeaconTypeCode_Ljava_lang_Long_, new JValue (p0)), JniHandleOwnership.TransferLocalRef);
+				return global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.BeaconParser> (JNIEnv.CallObjectMethod  (Handle, id_setMatchingBeaconTypeCode_Ljava_lang_Long_, new JValue (p0)), JniHandleOwnership.TransferLocalRef);
 			else
-				__ret = global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.BeaconParser> (JNIEnv.CallNonvirtualObjectMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMatchingBeaconTypeCode", "(Ljava/lang/Long;)Lorg/altbeacon/beacon/BeaconParser;"), new JValue (p0)), JniHandleOwnership.TransferLocalRef);
-			return __ret;
+				return global::Java.Lang.Object.GetObject<global::AltBeaconOrg.BoundBeacon.BeaconParser> (JNIEnv.CallNonvirtualObjectMethod (Handle, ThresholdClass, JNIEnv.GetMethodID (ThresholdClass, "setMatchingBeaconTypeCode", "(Ljava/lang/Long;)Lorg/altbeacon/beacon/BeaconParser;"), new JValue (p0)), JniHandleOwnership.TransferLocalRef);
 		}
 					
 		// Metadata.xml XPath class reference: path="/api/package[@name='org.altbeacon.beacon']/class[@name='BeaconParser.BeaconLayoutException']"

@@ -12,11 +12,11 @@ namespace AltBeaconOrg.BoundBeacon {
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='org.altbeacon.beacon']/interface[@name='MonitorNotifier']/field[@name='INSIDE']"
 		[global::Android.Runtime.Register ("INSIDE")]
-		public const int Inside = (int) 1;
+		public const int Inside = 1;
 
 		// Metadata.xml XPath field reference: path="/api/package[@name='org.altbeacon.beacon']/interface[@name='MonitorNotifier']/field[@name='OUTSIDE']"
 		[global::Android.Runtime.Register ("OUTSIDE")]
-		public const int Outside = (int) 0;
+		public const int Outside = 0;
 
 		/// <summary>
 		/// The internal constructor keeps code outside this assembly from deriving from the
