@@ -11,7 +11,7 @@ namespace AltBeaconOrg.BoundBeacon
 
     public partial class BeaconManager : Java.Lang.Object
     {
-        // MonitorNotifier.Inside and Outside (the constants live in 001).
+        // MonitorNotifier.Inside and Outside (the constants live in the binding).
         private const int Inside = 1;
         private const int Outside = 0;
 

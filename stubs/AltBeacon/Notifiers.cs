@@ -1,6 +1,6 @@
 // Stands in for the AltBeacon library's callback interfaces as its C# binding shows them
 // (org.altbeacon.beacon MonitorNotifier, RangeNotifier, BeaconDataNotifier, BeaconData,
-// BeaconConsumer). 001 holds their invokers; D/iBeaconNotifiers/MonitorNotifier implements one.
+// BeaconConsumer). The binding holds their invokers; D/iBeaconNotifiers/MonitorNotifier implements one.
 namespace AltBeaconOrg.BoundBeacon
 {
     using System.Collections.Generic;

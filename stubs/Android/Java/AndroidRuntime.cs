@@ -1,5 +1,5 @@
 // Stands in for Mono.Android's Android.Runtime: the attributes, handle types and collection
-// wrappers that generated Java binding code (001) uses. There is no Java VM here; every Java
+// wrappers that generated Java binding code (AltBeaconOrg.BoundBeacon) uses. There is no Java VM here; every Java
 // handle is zero (Java's null), so a wrapper over a handle is null and a managed value passed to
 // Java becomes a zero handle.
 namespace Android.Runtime

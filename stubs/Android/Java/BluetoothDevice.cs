@@ -1,4 +1,4 @@
-// Stands in for Mono.Android's Android.Bluetooth.BluetoothDevice: 001's BeaconParser.FromScanData
+// Stands in for Mono.Android's Android.Bluetooth.BluetoothDevice: the binding's BeaconParser.FromScanData
 // takes one; nothing is asked of it.
 namespace Android.Bluetooth
 {

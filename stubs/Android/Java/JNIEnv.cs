@@ -1,5 +1,5 @@
 // Stands in for Mono.Android's Android.Runtime.JNIEnv, the calls into the Java VM that generated
-// binding code (001) makes. There is no Java VM here: every class, method, field, object, string
+// binding code (AltBeaconOrg.BoundBeacon) makes. There is no Java VM here: every class, method, field, object, string
 // and array handle it answers is zero (Java's null), calls on it do nothing and return null, and
 // null is an instance of every class (as JNI's IsInstanceOf says).
 namespace Android.Runtime
