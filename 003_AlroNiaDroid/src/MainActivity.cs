@@ -56,7 +56,7 @@ namespace AlroNia.Droid
 
             // Rating prompt thresholds come from configuration and are applied after the app is
             // loaded.
-            AuditApp.Android.AndroidInterceptAudit.Instance.TimeUntilPrompt = ConfigurationManager.Current.TimeTimeUntilRateAppPrompt;
+            AuditApp.Android.AndroidInterceptAudit.Instance.TimeUntilPrompt = ConfigurationManager.Current.TimeUntilRateAppPrompt;
             AuditApp.Android.AndroidInterceptAudit.Instance.UsesUntilPrompt = ConfigurationManager.Current.UsesUntilRateAppPrompt;
 
             // Handles the intent that launched the activity; with SingleTop, later notification

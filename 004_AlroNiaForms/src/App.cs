@@ -133,7 +133,7 @@ namespace AlroNia.Forms
 			// The category default is a fixed Dutch string and does not come from AppResources.
 			Settings.SelectedCategoryFilter = "Alle locaties"; //default text
             Settings.SelectedActivityCostFilter = AppResources.CALLELORCostFilterAllID;
-            Settings.SelectedActivityRegistraionFilter = AppResources.CALLELORRegistrationFilterAllID;
+            Settings.SelectedActivityRegistrationFilter = AppResources.CALLELORRegistrationFilterAllID;
 		}
 
 		private void setUpAppNavigation()

@@ -173,7 +173,7 @@ namespace AlroNia.Tests
             await manager.SendSurvey(3, "9");
 
             var city = Assert.Single(await _f.Posted(new Uri(_config.SurveyApiURL).AbsolutePath));
-            Assert.Equal("7", (string)city[_config.SurveyAnswerKeyKey]);
+            Assert.Equal("7", (string)city[_config.SurveyAnswerEntryKey]);
             var festival = Assert.Single(await _f.Posted(new Uri(_config.CALLELORSurveyApiURL).AbsolutePath));
             Assert.Equal(("3", "9"), ((string)festival[_config.CALLELORSmartSpaceIdSurveyEntryKey], (string)festival[_config.CALLELORAnswerSurveyEntryKey]));
         }

@@ -12,9 +12,9 @@ namespace AlroNia.Core.Configuration
         public string AdminClientId { get { return "YOUR_DEV_ADMIN_CLIENT_ID"; } }
         public string AdminApplicationId { get { return "YOUR_DEV_ADMIN_APPLICATION_ID"; } }
         public string SurveyApiURL { get { return "http://localhost:5080/survey/forms/d/YOUR_DEV_SURVEY_FORM_ID/formResponse"; } }
-        public string SurveyAnswerKeyKey { get { return "entry.1056605083"; } }
+        public string SurveyAnswerEntryKey { get { return "entry.1056605083"; } }
         public int MinimumDaysToShowSurveyAfterFirstLaunch { get { return 0; } }
-        public TimeSpan TimeTimeUntilRateAppPrompt { get { return new TimeSpan(1, 0, 0, 0); } }
+        public TimeSpan TimeUntilRateAppPrompt { get { return new TimeSpan(1, 0, 0, 0); } }
         public int UsesUntilRateAppPrompt { get { return 10; } }
         public int DurationInMinutesToUpdateDistanceToSites { get { return 2; } }
 

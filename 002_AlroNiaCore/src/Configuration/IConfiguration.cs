@@ -14,13 +14,13 @@ namespace AlroNia.Core.Configuration
         string AdminClientId { get; }
         string AdminApplicationId { get; }
         string SurveyApiURL { get; }
-        string SurveyAnswerKeyKey { get; }
+        string SurveyAnswerEntryKey { get; }
         int MinimumDaysToShowSurveyAfterFirstLaunch { get; }
         /// <summary>
         /// Time that must pass before the rate-app prompt is offered, alongside the use count
         /// below.
         /// </summary>
-        TimeSpan TimeTimeUntilRateAppPrompt { get; }
+        TimeSpan TimeUntilRateAppPrompt { get; }
         int UsesUntilRateAppPrompt { get; }
         int DurationInMinutesToUpdateDistanceToSites { get; }
 

@@ -13,9 +13,9 @@ namespace AlroNia.Core.Configuration
         public string AdminClientId { get { return "YOUR_ADMIN_CLIENT_ID"; } }
         public string AdminApplicationId { get { return "YOUR_ADMIN_APPLICATION_ID"; } }
         public string SurveyApiURL { get { return "https://docs.google.com/a/company.example/forms/d/YOUR_SURVEY_FORM_ID/formResponse"; } }
-        public string SurveyAnswerKeyKey { get { return "entry.918625130"; } }
+        public string SurveyAnswerEntryKey { get { return "entry.918625130"; } }
         public int MinimumDaysToShowSurveyAfterFirstLaunch { get { return 14; } }
-        public TimeSpan TimeTimeUntilRateAppPrompt { get { return new TimeSpan(21, 0, 0, 0); } }
+        public TimeSpan TimeUntilRateAppPrompt { get { return new TimeSpan(21, 0, 0, 0); } }
         public int UsesUntilRateAppPrompt { get { return 50; } }
         public int DurationInMinutesToUpdateDistanceToSites { get { return 10; } }
 

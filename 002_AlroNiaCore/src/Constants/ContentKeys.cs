@@ -51,7 +51,7 @@ namespace AlroNia.Core.Constants
 
             public const string RegistrationRequired = "registration_required";
 
-            public const string ConactContainer = "contact";
+            public const string ContactContainer = "contact";
 
             public const string LocationContainer = "location";
 

@@ -102,11 +102,8 @@ namespace AlroNia.Core.Constants
         public const string ActivityCellPlaceHolderImageFileName = "activityCellPlaceHolderImage.png";
 
         public const string ActivityFilterButtonIconFileName = "activityFilterButtonIcon.png";
-        /// <summary>
-        /// The misspelt constant names are referenced elsewhere, so renaming breaks callers.
-        /// </summary>
-        public const string ActivtyShowMapButtonIconFileName = "activityShowMapButtonIcon.png";
-        public const string ActivtyShowListButtonIconFileName = "activityShowListButtonIcon.png";
+        public const string ActivityShowMapButtonIconFileName = "activityShowMapButtonIcon.png";
+        public const string ActivityShowListButtonIconFileName = "activityShowListButtonIcon.png";
 
         public const string CALLELORMenuButtonIconFileName = "callelorMenuButtonIcon.png";
 

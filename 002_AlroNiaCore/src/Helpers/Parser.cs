@@ -109,8 +109,8 @@ namespace AlroNia.Core.Helpers
 
         public static List<Category> ParseCategories(string json)
         {
-            JObject json1 = JObject.Parse(json);
-            JArray textContentsArray = JArray.Parse(json1["textContents"].ToString());
+            JObject document = JObject.Parse(json);
+            JArray textContentsArray = JArray.Parse(document["textContents"].ToString());
 
             // ToDictionary throws on a repeated name, so each text content name must be unique.
             var textContentsDictionary = textContentsArray.ToObject<List<NameValuePair>>().ToDictionary(p => p.Name, p => p.Value);
@@ -120,12 +120,12 @@ namespace AlroNia.Core.Helpers
             return categories;
         }
 
-        public static Data.Site ParseSite(string textContentsJson, string mediContentsJson, int id)
+        public static Data.Site ParseSite(string textContentsJson, string mediaContentsJson, int id)
         {
             JArray textContentsArray = JArray.Parse(textContentsJson);
             var textContents = textContentsArray.ToObject<List<NameValuePair>>().ToDictionary(p => p.Name, p => p.Value);
 
-            JArray mediaContentsArray = JArray.Parse(mediContentsJson);
+            JArray mediaContentsArray = JArray.Parse(mediaContentsJson);
             var mediaContentsDictionary = mediaContentsArray.ToObject<List<NameValuePair>>().ToDictionary(p => p.Name, p => p.Value);
 
             Data.Site site = null;
@@ -233,12 +233,12 @@ namespace AlroNia.Core.Helpers
             return siteResources;
         }
 
-        public static Offer ParseOffer(string textContentsJson, string mediContentsJson, int id)
+        public static Offer ParseOffer(string textContentsJson, string mediaContentsJson, int id)
         {
             JArray textContentsArray = JArray.Parse(textContentsJson);
             var textContents = textContentsArray.ToObject<List<NameValuePair>>().ToDictionary(p => p.Name, p => p.Value);
 
-            JArray mediaContentsArray = JArray.Parse(mediContentsJson);
+            JArray mediaContentsArray = JArray.Parse(mediaContentsJson);
             var mediaContentsDictionary = mediaContentsArray.ToObject<List<NameValuePair>>().ToDictionary(p => p.Name, p => p.Value);
 
             return ParseOffer(textContents, mediaContentsDictionary, id);
@@ -249,11 +249,11 @@ namespace AlroNia.Core.Helpers
         /// </summary>
         private static Offer ParseOffer(Dictionary<string, string> textContentsDictionary, Dictionary<string, string> mediaContentsDictionary, int id)
         {
-            Offer siteMessage = null;
+            Offer offer = null;
             string title = textContentsDictionary.TryGet("offer_title");
             if (!string.IsNullOrEmpty(title))
             {
-                siteMessage = new Offer
+                offer = new Offer
                 {
                     Id = id,
                     TagLine = textContentsDictionary.TryGet("offer_title"),
@@ -266,20 +266,20 @@ namespace AlroNia.Core.Helpers
                     KeyValuePair<string, string> offerImageKeyValuePair = textContentsDictionary.First(p => p.Key == "offer_image");
                     // The site argument is passed as null, so the offer image gets SiteId 0 and is
                     // tied to the offer only.
-                    Resource offerImageResource = ParseResources(mediaContentsDictionary, new List<string>() { offerImageKeyValuePair.Value }, null, siteMessage).FirstOrDefault(p => p.Id == offerImageKeyValuePair.Value);
+                    Resource offerImageResource = ParseResources(mediaContentsDictionary, new List<string>() { offerImageKeyValuePair.Value }, null, offer).FirstOrDefault(p => p.Id == offerImageKeyValuePair.Value);
 
                     if (offerImageResource != null)
                     {
-                        siteMessage.Image = offerImageResource;
-                        siteMessage.ResourceId = offerImageResource.Id;
+                        offer.Image = offerImageResource;
+                        offer.ResourceId = offerImageResource.Id;
                     }
                 }
             }
 
             // Offers receives null when the offer has no title, so callers reading the shared list
             // must allow null entries.
-            Offers.Add(siteMessage);
-            return siteMessage;
+            Offers.Add(offer);
+            return offer;
         }
 
 

@@ -22,7 +22,7 @@ namespace AlroNia.Core.Helpers
 
 		#region Setting Constants
 
-		private const string ApplicationFirstLauncDateSettingsKey = "application_first_launch_date_settings_key";
+		private const string ApplicationFirstLaunchDateSettingsKey = "application_first_launch_date_settings_key";
 		/// <summary>
 		/// DateTime.MinValue here means the first launch has not been recorded yet.
 		/// </summary>
@@ -37,11 +37,11 @@ namespace AlroNia.Core.Helpers
 		private const string SelectedCategoryFilterSettingsKey = "selected_category_filter_settings_key";
 		private const string SelectedCategoryFilterSettingsDefault = "Alle locaties";
 
-		private const string ActivitiesListLasteModifiedSettingsKey = "activitieslist_last_modified_settings_key";
+		private const string ActivitiesListLastModifiedSettingsKey = "activitieslist_last_modified_settings_key";
 		/// <summary>
 		/// Unused; the getter passes string.Empty directly.
 		/// </summary>
-		private const string ActivitiesListLasteModifiedSettingsDefault = "";
+		private const string ActivitiesListLastModifiedSettingsDefault = "";
 
 		private const string CALLELORModeSelectedSettingsKey = "CALLELORMode_selected_settings_key";
 		private const bool IDTWModeSelectedSettingsDefault = false;
@@ -58,7 +58,7 @@ namespace AlroNia.Core.Helpers
 		/// </summary>
 		private const string SelectedActivityCategoryFilterSettingsKey = "selected_activity_category_filter_settings_key";
 
-		private const string SelectedActivityRegistraionFilterSettingsKey = "selected_activity_registraion_filter_settings_key";
+		private const string SelectedActivityRegistrationFilterSettingsKey = "selected_activity_registraion_filter_settings_key";
 
 		private const string SelectedActivityCostFilterSettingsKey = "selected_activity_cost_filter_settings_key";
 
@@ -76,8 +76,8 @@ namespace AlroNia.Core.Helpers
 		private const string HasCallelorPrizeNotificationBeenScheduledSettingsKey = "callelor_prize_notification_scheduled";
 		private const bool HasCallelorPrizeNotificationBeenScheduledSettingsDefault = false;
 
-		private const string DidShowSelectPesonaSettingsKey = "did_show_select_persona_settings_key";
-		private const bool DidShowSelectPesonaSettingsDefault = false;
+		private const string DidShowSelectPersonaSettingsKey = "did_show_select_persona_settings_key";
+		private const bool DidShowSelectPersonaSettingsDefault = false;
 
 		/// <summary>
 		/// Has no default because the getter creates a value on first read.
@@ -97,11 +97,11 @@ namespace AlroNia.Core.Helpers
 		{
 			get
 			{
-				return AppSettings.GetValueOrDefault<DateTime>(ApplicationFirstLauncDateSettingsKey, ApplicationFirstLaunchDateSettingsDefault);
+				return AppSettings.GetValueOrDefault<DateTime>(ApplicationFirstLaunchDateSettingsKey, ApplicationFirstLaunchDateSettingsDefault);
 			}
 			set
 			{
-				AppSettings.AddOrUpdateValue(ApplicationFirstLauncDateSettingsKey, value);
+				AppSettings.AddOrUpdateValue(ApplicationFirstLaunchDateSettingsKey, value);
 			}
 		}
 
@@ -157,11 +157,11 @@ namespace AlroNia.Core.Helpers
 		{
 			get
 			{
-				return AppSettings.GetValueOrDefault(ActivitiesListLasteModifiedSettingsKey, string.Empty);
+				return AppSettings.GetValueOrDefault(ActivitiesListLastModifiedSettingsKey, string.Empty);
 			}
 			set
 			{
-				AppSettings.AddOrUpdateValue(ActivitiesListLasteModifiedSettingsKey, value);
+				AppSettings.AddOrUpdateValue(ActivitiesListLastModifiedSettingsKey, value);
 			}
 		}
 			
@@ -215,15 +215,15 @@ namespace AlroNia.Core.Helpers
 		/// <summary>
 		/// Activity registration selected filter.
 		/// </summary>
-		public static string SelectedActivityRegistraionFilter
+		public static string SelectedActivityRegistrationFilter
 		{
 			get
 			{
-				return AppSettings.GetValueOrDefault(SelectedActivityRegistraionFilterSettingsKey, AppResources.CALLELORRegistrationFilterAllID);
+				return AppSettings.GetValueOrDefault(SelectedActivityRegistrationFilterSettingsKey, AppResources.CALLELORRegistrationFilterAllID);
 			}
 			set
 			{
-				AppSettings.AddOrUpdateValue(SelectedActivityRegistraionFilterSettingsKey, value);
+				AppSettings.AddOrUpdateValue(SelectedActivityRegistrationFilterSettingsKey, value);
 			}
 		}
 			
@@ -294,11 +294,11 @@ namespace AlroNia.Core.Helpers
 		{
 			get
 			{
-				return AppSettings.GetValueOrDefault(DidShowSelectPesonaSettingsKey, DidShowSelectPesonaSettingsDefault);
+				return AppSettings.GetValueOrDefault(DidShowSelectPersonaSettingsKey, DidShowSelectPersonaSettingsDefault);
 			}
 			set
 			{
-				AppSettings.AddOrUpdateValue(DidShowSelectPesonaSettingsKey, value);
+				AppSettings.AddOrUpdateValue(DidShowSelectPersonaSettingsKey, value);
 			}
 		}
 			

@@ -55,7 +55,7 @@ namespace AlroNia.Core.Managers
 			Helpers.Settings.SelectedCategoryFilter = "Alle locaties";
 			Helpers.Settings.SelectedActivityCategoryFilter = AppResources.CALLELORCategoryFilterAllID;
 			Helpers.Settings.DidShowSelectPersona = false;
-			Helpers.Settings.SelectedActivityRegistraionFilter = AppResources.CALLELORRegistrationFilterAllID;
+			Helpers.Settings.SelectedActivityRegistrationFilter = AppResources.CALLELORRegistrationFilterAllID;
 			Helpers.Settings.SelectedActivityCostFilter = AppResources.CALLELORCostFilterAllID;
 		}
 

@@ -118,8 +118,8 @@ namespace AlroNia.Core.Managers
 				if(callelorSmartSpacesInSameGroup.Any() == false) {
 					var eventName = callelorSmartSpace.LocalizedEventNameForSurveyNotification;
 					var surveyText = string.Format (AppResources.CALLELORSurveyNotificationTextFormat, eventName);
-					var surveryDateTime = callelorSmartSpace.SurveryDateTime;
-					_notificationService.ScheduleSurveyNotification (callelorSmartSpace.Id, eventName, surveyText, surveryDateTime);
+					var surveyDateTime = callelorSmartSpace.SurveryDateTime;
+					_notificationService.ScheduleSurveyNotification (callelorSmartSpace.Id, eventName, surveyText, surveyDateTime);
 				}
 			}
 

@@ -49,7 +49,7 @@ namespace AlroNia.Core.Managers
 
             var parameters = new List<KeyValuePair<string, string>> ();
 
-            parameters.Add (new KeyValuePair<string, string> (ConfigurationManager.Current.SurveyAnswerKeyKey, selectedScore));
+            parameters.Add (new KeyValuePair<string, string> (ConfigurationManager.Current.SurveyAnswerEntryKey, selectedScore));
 
             var formContent = new FormUrlEncodedContent (parameters);
 

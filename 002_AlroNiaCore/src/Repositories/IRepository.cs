@@ -61,6 +61,6 @@ namespace AlroNia.Core.Repositories
         Task DeleteAllWithChildrenAsync(bool recursive = false);
 
         Task DeleteAllAsync(Func<T, bool> predicate);
-        Task DeleteAllWithChildrenAsync(Func<T, bool> predicatepredicate, bool recursive = false);
+        Task DeleteAllWithChildrenAsync(Func<T, bool> predicate, bool recursive = false);
     }
 }

@@ -54,9 +54,9 @@ namespace AlroNia.Core.Repositories {
         Expression propertyExpr = Expression.Property(paramExpr, "Id");
         Expression valueExpr = Expression.Constant(id);
         Expression equalExpr = Expression.Equal(propertyExpr, valueExpr);
-        Expression<Func<T, bool>> expr1 = Expression.Lambda<Func<T, bool>>(equalExpr, paramExpr);
+        Expression<Func<T, bool>> lambdaExpr = Expression.Lambda<Func<T, bool>>(equalExpr, paramExpr);
 
-        var results = await _dbConnection.Table<T>().Where(expr1).FirstOrDefaultAsync();
+        var results = await _dbConnection.Table<T>().Where(lambdaExpr).FirstOrDefaultAsync();
 
         return results;
       }
@@ -68,11 +68,11 @@ namespace AlroNia.Core.Repositories {
         Expression propertyExpr = Expression.Property(paramExpr, "Id");
         Expression valueExpr = Expression.Constant(id);
         Expression equalExpr = Expression.Equal(propertyExpr, valueExpr);
-        Expression<Func<T, bool>> expr1 = Expression.Lambda<Func<T, bool>>(equalExpr, paramExpr);
+        Expression<Func<T, bool>> lambdaExpr = Expression.Lambda<Func<T, bool>>(equalExpr, paramExpr);
 
         // Children are loaded only for rows matching the Id filter, and the first match is
         // returned. Null is returned when no row matches.
-        var all = await _dbConnection.GetAllWithChildrenAsync<T>(expr1, recursive);
+        var all = await _dbConnection.GetAllWithChildrenAsync<T>(lambdaExpr, recursive);
 
         var item = all.FirstOrDefault();
 
@@ -104,16 +104,16 @@ namespace AlroNia.Core.Repositories {
     public async Task<IEnumerable<T>> FindAllWithChildrenAsync(Func<T, bool> predicate, bool recursive = false) {
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
         ParameterExpression pe = Expression.Parameter(typeof(T), "m");
-        Expression foo = Expression.Constant(predicate);
-        Expression body = Expression.Invoke(foo, pe);
-        Expression<Func<T, bool>> expr1 = Expression.Lambda<Func<T, bool>>(body, pe);
+        Expression predicateExpr = Expression.Constant(predicate);
+        Expression body = Expression.Invoke(predicateExpr, pe);
+        Expression<Func<T, bool>> lambdaExpr = Expression.Lambda<Func<T, bool>>(body, pe);
 
         // The predicate is a compiled delegate and cannot be translated into SQL. So every row and
         // its children are loaded first, and the filter then runs in memory.
         var all = await _dbConnection.GetAllWithChildrenAsync<T>(null, recursive);
         // The filter is lazy and runs only when the caller enumerates the result, after the lock
         // has been released.
-        var items = all.Where(expr1.Compile());
+        var items = all.Where(lambdaExpr.Compile());
 
         return items;
       }
@@ -206,13 +206,13 @@ namespace AlroNia.Core.Repositories {
       // The wrapped delegate gives an Invoke expression, which the SQL query provider is unlikely
       // to translate. The filter therefore has to run in memory and not in the database.
       ParameterExpression pe = Expression.Parameter(typeof(T), "m");
-      Expression foo = Expression.Constant(predicate);
-      Expression body = Expression.Invoke(foo, pe);
-      Expression<Func<T, bool>> expr1 = Expression.Lambda<Func<T, bool>>(body, pe);
+      Expression predicateExpr = Expression.Constant(predicate);
+      Expression body = Expression.Invoke(predicateExpr, pe);
+      Expression<Func<T, bool>> lambdaExpr = Expression.Lambda<Func<T, bool>>(body, pe);
 
       // The search runs under its own lock acquisition, finished before the delete loop takes the
       // lock. Rows added between the two steps are not deleted.
-      var items = (await GetAllAsync()).Where(expr1.Compile());
+      var items = (await GetAllAsync()).Where(lambdaExpr.Compile());
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
         var enumerator = items.GetEnumerator();
 

@@ -20,7 +20,7 @@ namespace AlroNia.Core.ViewModels
 		{
 			SelectedDateFilter = Settings.SelectedActivityDateFilter;
 			SelectedCategoryFilter = Settings.SelectedActivityCategoryFilter;
-			SelectedRegistrationFilter = Settings.SelectedActivityRegistraionFilter;
+			SelectedRegistrationFilter = Settings.SelectedActivityRegistrationFilter;
 			SelectedCostFilter = Settings.SelectedActivityCostFilter;
 		}
 

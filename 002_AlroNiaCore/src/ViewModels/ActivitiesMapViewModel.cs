@@ -86,25 +86,25 @@ namespace AlroNia.Core.ViewModels
 			//get filter setting (and determine if it changed)
 			var selectedDateFilter = Helpers.Settings.SelectedActivityDateFilter;
 			var selectedCategoryFilter = Helpers.Settings.SelectedActivityCategoryFilter;
-			var selectedRegistraionFilter = Helpers.Settings.SelectedActivityRegistraionFilter;
+			var selectedRegistrationFilter = Helpers.Settings.SelectedActivityRegistrationFilter;
 			var selectedCostFilter = Helpers.Settings.SelectedActivityCostFilter;
 
 			if (SelectedDateFilter != selectedDateFilter || 
 				SelectedCategoryFilter != selectedCategoryFilter || 
-				SelectedRegistrationFilter != selectedRegistraionFilter || 
+				SelectedRegistrationFilter != selectedRegistrationFilter || 
 				SelectedCostFilter != selectedCostFilter) {
 
 				// Only a changed category, registration or cost filter goes through the sync
 				// check; a date-only change is filtered locally against the pins already loaded.
 				var shouldFilter = SelectedCategoryFilter != selectedCategoryFilter || 
-					SelectedRegistrationFilter != selectedRegistraionFilter || 
+					SelectedRegistrationFilter != selectedRegistrationFilter || 
 					SelectedCostFilter != selectedCostFilter;
 
 				// The selected values are stored before filtering, so executeFilterActivities
 				// reads the new date through SelectedDateFilter.
 				SelectedDateFilter = selectedDateFilter;
 				SelectedCategoryFilter = selectedCategoryFilter; 
-				SelectedRegistrationFilter = selectedRegistraionFilter; 
+				SelectedRegistrationFilter = selectedRegistrationFilter; 
 				SelectedCostFilter = selectedCostFilter;
 				//filter the categories again
 				if (shouldFilter) {
@@ -174,7 +174,7 @@ namespace AlroNia.Core.ViewModels
 			// Category, registration and cost are read from settings here rather than from the
 			// view model properties, unlike the date.
 			var categoryFilter = Helpers.Settings.SelectedActivityCategoryFilter;
-			var registraionFilter = Helpers.Settings.SelectedActivityRegistraionFilter;
+			var registrationFilter = Helpers.Settings.SelectedActivityRegistrationFilter;
 			var costFilter = Helpers.Settings.SelectedActivityCostFilter;
 
 			//default shows all regardless what is set in filter settings 
@@ -197,13 +197,13 @@ namespace AlroNia.Core.ViewModels
 					vm.Activity.TargetGroup.Equals (categoryFilter, StringComparison.OrdinalIgnoreCase);
 			}
 
-			if (registraionFilter.Equals(AppResources.CALLELORRegistrationFilterRequiredID,StringComparison.OrdinalIgnoreCase)) {
+			if (registrationFilter.Equals(AppResources.CALLELORRegistrationFilterRequiredID,StringComparison.OrdinalIgnoreCase)) {
 				registrationFilterPredicate = vm => vm.Activity.RegistrationRequired;
 			}
 
 			// The registration and cost filters fall back to showing everything when their setting
 			// matches none of the known ids.
-			if (registraionFilter.Equals(AppResources.CALLELORRegistrationFilterNotRequiredID,StringComparison.OrdinalIgnoreCase)) {
+			if (registrationFilter.Equals(AppResources.CALLELORRegistrationFilterNotRequiredID,StringComparison.OrdinalIgnoreCase)) {
 				registrationFilterPredicate = vm => !vm.Activity.RegistrationRequired;
 			}
 

@@ -113,10 +113,10 @@ namespace AlroNia.Core.ViewModels
 			IsBusy = true;
 
 			// Sync list of activities
-            var syncSuccesful = await _activitiesManager.SyncActivitiesList();
+            var syncSuccessful = await _activitiesManager.SyncActivitiesList();
 
             // Sync CALLELOR Smart spaces
-            if (syncSuccesful)
+            if (syncSuccessful)
             {
                 await LoadLocalActivities();
                 await _callelorSmartSpacesManager.SyncCallelorSmartSpaces();
@@ -167,13 +167,13 @@ namespace AlroNia.Core.ViewModels
 		/// <returns></returns>
 		public override async Task LoadLocalActivities()
 		{
-			var calenderSerivce = DependencyService.Get<IDTWCalendar>();
+			var calenderService = DependencyService.Get<IDTWCalendar>();
 
 			// Load local activities
 			var activities = (await _activitiesManager.GetLocalActivities())
 				.OrderBy(a => a.StartDateTime)
 				.Select(
-					a => new ActivityViewModel(_activitiesManager, a, calenderSerivce, _dialogService));
+					a => new ActivityViewModel(_activitiesManager, a, calenderService, _dialogService));
 
 			// Ordered by start time, so each group below keeps that order.
 			_allActivityViewModels = new List<ActivityViewModel>(activities);
@@ -258,21 +258,21 @@ namespace AlroNia.Core.ViewModels
 			// Depending on category filter, create a new list and group it
 			if (categoryFilter != AppResources.CALLELORCategoryFilterAllID)
 			{
-				var targetCatagoryActivities = new ActivitiesGroup(this.SelectedCategoryFilter) {
+				var targetCategoryActivities = new ActivitiesGroup(this.SelectedCategoryFilter) {
 					Color = Color.FromHex("E90078"),
 				};
-				targetCatagoryActivities.AddRange(filteredActivityViewModels.Where(vm => categoryFilterPredicate(vm)));
+				targetCategoryActivities.AddRange(filteredActivityViewModels.Where(vm => categoryFilterPredicate(vm)));
 
-				var otherCatagoryActivities = new ActivitiesGroup(AppResources.CALLELORActivitiesListPageOtherCategoryTitle) {
+				var otherCategoryActivities = new ActivitiesGroup(AppResources.CALLELORActivitiesListPageOtherCategoryTitle) {
 					Color = Color.FromHex("808183"),
 				};
-				otherCatagoryActivities.AddRange(filteredActivityViewModels.Where(vm => !categoryFilterPredicate(vm)));
+				otherCategoryActivities.AddRange(filteredActivityViewModels.Where(vm => !categoryFilterPredicate(vm)));
 				// A new list is assigned on every call, which raises the change notification; the
 				// setter ignores the same instance.
 				ActivityViewModels = new List<ActivitiesGroup>
 				{
-					targetCatagoryActivities,
-					otherCatagoryActivities,
+					targetCategoryActivities,
+					otherCategoryActivities,
 				};
 			}
 		    else
@@ -346,7 +346,7 @@ namespace AlroNia.Core.ViewModels
                         foreach (ActivityViewModel vm in vms)
                         {
                             var distance = DistanceCalculator.GetDistance (position.Latitude, position.Longitude, vm.Activity.Latitude, vm.Activity.Longitude);
-                            vm.DistranceToCurrentLocation = distance;
+                            vm.DistanceToCurrentLocation = distance;
                         }
                     }
 
@@ -367,23 +367,23 @@ namespace AlroNia.Core.ViewModels
 		{
 			var selectedActivityDateFilter = Settings.SelectedActivityDateFilter;
 			var selectedActivityCategoryFilter = Settings.SelectedActivityCategoryFilter;
-			var selectedActivityRegistraionFilter = Settings.SelectedActivityRegistraionFilter;
+			var selectedActivityRegistrationFilter = Settings.SelectedActivityRegistrationFilter;
 			var selectedActivityCostFilter = Settings.SelectedActivityCostFilter;
 
 			if (SelectedDateFilter != selectedActivityDateFilter
 			    || SelectedCategoryFilter != selectedActivityCategoryFilter
-			    || SelectedRegistrationFilter != selectedActivityRegistraionFilter
+			    || SelectedRegistrationFilter != selectedActivityRegistrationFilter
 			    || SelectedCostFilter != selectedActivityCostFilter)
 			{
 				// A change of the date alone is filtered in memory only; any other changed filter
 				// first syncs unsynced activities.
 				var requiresFetchFromWeb = SelectedCategoryFilter != selectedActivityCategoryFilter 
-					|| SelectedRegistrationFilter != selectedActivityRegistraionFilter
+					|| SelectedRegistrationFilter != selectedActivityRegistrationFilter
 					|| SelectedCostFilter != selectedActivityCostFilter;
 				
 				SelectedDateFilter = selectedActivityDateFilter;
 				SelectedCategoryFilter = selectedActivityCategoryFilter;
-				SelectedRegistrationFilter = selectedActivityRegistraionFilter;
+				SelectedRegistrationFilter = selectedActivityRegistrationFilter;
 				SelectedCostFilter = selectedActivityCostFilter;
 
 				if (requiresFetchFromWeb)

@@ -122,21 +122,21 @@ namespace AlroNia.Core.ViewModels
 			}
 		}
 
-		double _DistranceToCurrentLocation;
+		double _DistanceToCurrentLocation;
 
-		public double DistranceToCurrentLocation
+		public double DistanceToCurrentLocation
 		{
 			get 
 			{ 
-				return _DistranceToCurrentLocation;
+				return _DistanceToCurrentLocation;
 			}
 			set 
 			{
-				if (_DistranceToCurrentLocation == value)
+				if (_DistanceToCurrentLocation == value)
 					return;
 
-				_DistranceToCurrentLocation = value;
-				OnPropertyChanged("DistranceToCurrentLocation");
+				_DistanceToCurrentLocation = value;
+				OnPropertyChanged("DistanceToCurrentLocation");
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace AlroNia.Core.ViewModels
         /// <summary>
         /// Stays 0 until a position is known, so unlocated sites sort first by distance.
         /// </summary>
-        double _distranceToCurrentLocation;
+        double _distanceToCurrentLocation;
 
         #endregion
 
@@ -56,22 +56,22 @@ namespace AlroNia.Core.ViewModels
             }
         }
 
-        public double DistranceToCurrentLocation
+        public double DistanceToCurrentLocation
         {
             get
             {
-                return _distranceToCurrentLocation;
+                return _distanceToCurrentLocation;
             }
             set
             {
                 // Exact comparison avoids a notification when a refresh computes the same
                 // distance.
-                if (_distranceToCurrentLocation == value)
+                if (_distanceToCurrentLocation == value)
                 {
                     return;
                 }
-                _distranceToCurrentLocation = value;
-                OnPropertyChanged("DistranceToCurrentLocation");
+                _distanceToCurrentLocation = value;
+                OnPropertyChanged("DistanceToCurrentLocation");
             }
         }
 

@@ -101,7 +101,7 @@ namespace AlroNia.Core.ViewModels
 
         private List<SiteMapPin> _allSiteMapPins;
 
-        public SiteMapPin GetSiteMapPinMapPin(string title)
+        public SiteMapPin GetSiteMapPin(string title)
         {
             // Matches on site name, so when two sites share a name the first one loaded wins;
             // returns null when none matches.
@@ -114,18 +114,18 @@ namespace AlroNia.Core.ViewModels
             _allSiteMapPins = new List<SiteMapPin>();
             SiteMapPins = new List<SiteMapPin>();
 
-            var monsterPos = new Position(51.439079, 5.477715);
+            var ralrilioCenter = new Position(51.439079, 5.477715);
 
 
-            DefaultZoomToMapSpan = MapSpan.FromCenterAndRadius(monsterPos, Distance.FromKilometers(2.2));
+            DefaultZoomToMapSpan = MapSpan.FromCenterAndRadius(ralrilioCenter, Distance.FromKilometers(2.2));
         }
 
         private readonly SitesManager _sitesManager;
 
         public override async Task LoadLocalSites()
         {
-            var groupedSites = await _sitesManager.GetLocalSitesWithChildren();
-            _allSiteMapPins = groupedSites.Select(s => new SiteMapPin(s)).ToList();
+            var sites = await _sitesManager.GetLocalSitesWithChildren();
+            _allSiteMapPins = sites.Select(s => new SiteMapPin(s)).ToList();
 
             // Assigned unfiltered first, then narrowed by the current filter, so the map never
             // keeps pins from the previous load.

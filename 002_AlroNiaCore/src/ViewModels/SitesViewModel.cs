@@ -169,7 +169,7 @@ namespace AlroNia.Core.ViewModels
             switch (_selectedSorting)
             {
                 case SortOptions.Distance:
-                    filteredAndSortedViewModels = filteredAndSortedViewModels.OrderBy(model => model.DistranceToCurrentLocation).ToList();
+                    filteredAndSortedViewModels = filteredAndSortedViewModels.OrderBy(model => model.DistanceToCurrentLocation).ToList();
                     break;
 
                 case SortOptions.Alfabet:
@@ -288,7 +288,7 @@ namespace AlroNia.Core.ViewModels
                     foreach (var site in allSiteViewModels)
                     {
                         double distance = DistanceCalculator.GetDistance(position.Latitude, position.Longitude, site.Site.Address.Latitude, site.Site.Address.Longitude);
-                        site.DistranceToCurrentLocation = distance;
+                        site.DistanceToCurrentLocation = distance;
                     }
 
 					// Set only when a position was obtained, so a failed lookup leaves the next

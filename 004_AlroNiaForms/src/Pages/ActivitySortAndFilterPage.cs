@@ -153,7 +153,7 @@ namespace AlroNia.Forms.Pages
                                                      Text = AppResources.CALLELORRegistrationFilterRequiredID,
                                                      Section = registrationSectionTitle
                                                  };
-            requiredRegistrationOption.IsSelected = requiredRegistrationOption.Text == Settings.SelectedActivityRegistraionFilter;
+            requiredRegistrationOption.IsSelected = requiredRegistrationOption.Text == Settings.SelectedActivityRegistrationFilter;
 
             filterByRegistrationSection.Add(requiredRegistrationOption);
 
@@ -162,7 +162,7 @@ namespace AlroNia.Forms.Pages
                                                         Text = AppResources.CALLELORRegistrationFilterNotRequiredID,
                                                         Section = registrationSectionTitle
                                                     };
-            notRequiredRegistrationOption.IsSelected = notRequiredRegistrationOption.Text == Settings.SelectedActivityRegistraionFilter;
+            notRequiredRegistrationOption.IsSelected = notRequiredRegistrationOption.Text == Settings.SelectedActivityRegistrationFilter;
 
             filterByRegistrationSection.Add(notRequiredRegistrationOption);
 
@@ -172,7 +172,7 @@ namespace AlroNia.Forms.Pages
                                                 Section = registrationSectionTitle,
                                                 IsLastOption = true
                                             };
-            allRegistrationOption.IsSelected = allRegistrationOption.Text == Settings.SelectedActivityRegistraionFilter;
+            allRegistrationOption.IsSelected = allRegistrationOption.Text == Settings.SelectedActivityRegistrationFilter;
 
             filterByRegistrationSection.Add(allRegistrationOption);
 
@@ -297,7 +297,7 @@ namespace AlroNia.Forms.Pages
             // Settings are written before the page is popped and before FilterCommand runs, so the
             // refresh reads the new values. A group with no option selected keeps its saved value.
             Settings.SelectedActivityCategoryFilter = this._selectedCategoryFilterOption?.Text ?? Settings.SelectedActivityCategoryFilter;
-            Settings.SelectedActivityRegistraionFilter = this._selectedRegistrationFilterOption?.Text ?? Settings.SelectedActivityRegistraionFilter;
+            Settings.SelectedActivityRegistrationFilter = this._selectedRegistrationFilterOption?.Text ?? Settings.SelectedActivityRegistrationFilter;
             Settings.SelectedActivityCostFilter = this._selectedCostFilterOption?.Text ?? Settings.SelectedActivityCostFilter;
 
             this.Navigation.PopModalAsync();

@@ -59,7 +59,7 @@ namespace AlroNia.Forms.Pages
             // would make siteMapPin null here.
             _map.PinTapped = new Command<string>(async (t) =>
             {
-                var siteMapPin = _sitesMapMapViewModel.GetSiteMapPinMapPin(t);
+                var siteMapPin = _sitesMapMapViewModel.GetSiteMapPin(t);
 
                 await showSiteDetail(siteMapPin.Site);
             });

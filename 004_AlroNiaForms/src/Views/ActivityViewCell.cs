@@ -59,7 +59,7 @@ namespace AlroNia.Forms.Views
 
 			// The converter turns the raw distance into display text; the binding is one-way, so
 			// the label never writes back.
-			distanceLabel.SetBinding<ActivityViewModel>(Label.TextProperty, vm => vm.DistranceToCurrentLocation, BindingMode.OneWay, new ValueConverters.DistanceToCurrentLocationConverter(), null);
+			distanceLabel.SetBinding<ActivityViewModel>(Label.TextProperty, vm => vm.DistanceToCurrentLocation, BindingMode.OneWay, new ValueConverters.DistanceToCurrentLocationConverter(), null);
 
 			var timeLabel = new CALLELORMainFontLabel () { 
 				Text = "N/A", 

@@ -57,7 +57,7 @@ namespace AlroNia.Forms.Views
             // The converter turns the raw distance into the shown text; the binding is one-way
             // because the label never writes back.
             distanceToCurrentLocation.SetBinding(NittiRalrilioLightFontLabel.TextProperty,
-                (SiteViewModel s) => s.DistranceToCurrentLocation, BindingMode.OneWay, new DistanceToCurrentLocationConverter());
+                (SiteViewModel s) => s.DistanceToCurrentLocation, BindingMode.OneWay, new DistanceToCurrentLocationConverter());
 
             var label1Layout = new StackLayout { Padding = new Thickness(5, 5, 5, 5), Children = { nameLabel } };
 
