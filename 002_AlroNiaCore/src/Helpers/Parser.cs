@@ -115,9 +115,7 @@ namespace AlroNia.Core.Helpers
             // ToDictionary throws on a repeated name, so each text content name must be unique.
             var textContentsDictionary = textContentsArray.ToObject<List<NameValuePair>>().ToDictionary(p => p.Name, p => p.Value);
 
-            List<Category> categories = parseSiteCategories(textContentsDictionary["categories"]);
-
-            return categories;
+            return parseSiteCategories(textContentsDictionary["categories"]);
         }
 
         public static Data.Site ParseSite(string textContentsJson, string mediaContentsJson, int id)
@@ -334,7 +332,7 @@ namespace AlroNia.Core.Helpers
                 // device that uses a comma.
                 if (!string.IsNullOrEmpty(locationJson["latitude"].ToString()))
                 {
-                    activity.Latitude = double.Parse(locationJson["latitude"].ToString(), System.Globalization.CultureInfo.InvariantCulture); ;
+                    activity.Latitude = double.Parse(locationJson["latitude"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
                 }
 
                 if (!string.IsNullOrEmpty(locationJson["longitude"].ToString()))
@@ -386,12 +384,12 @@ namespace AlroNia.Core.Helpers
 
             if (!string.IsNullOrEmpty(locationJson["latitude"].ToString()))
             {
-                activity.Latitude = double.Parse(locationJson["latitude"].ToString(), System.Globalization.CultureInfo.InvariantCulture); ;
+                activity.Latitude = double.Parse(locationJson["latitude"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             if (!string.IsNullOrEmpty(locationJson["longitude"].ToString()))
             {
-                activity.Longitude = double.Parse(locationJson["longitude"].ToString(), System.Globalization.CultureInfo.InvariantCulture); ;
+                activity.Longitude = double.Parse(locationJson["longitude"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             string dpiScale = DependencyService.Get<IDisplayService>().GetDpiScale();

@@ -81,8 +81,7 @@ namespace AlroNia.Core.Managers
 
 		public async Task<IEnumerable<Activity>> GetLocalActivities()
 		{
-			var localActivities = await _repositoriesContainer.ActivitiesRepository.GetAllAsync();
-			return localActivities;
+			return await _repositoriesContainer.ActivitiesRepository.GetAllAsync();
 		}
 
 		/// <summary>

@@ -63,8 +63,7 @@ namespace AlroNia.Core.Managers
 		/// <returns>All CALLELOR smart spaces.</returns>
 		public async Task<IEnumerable<CallelorSmartSpace>> GetAllCallelorSmartSpacesAsync()
 		{
-			var callelorSmartSpaces = await _repositoriesContainer.CallelorSmartSpacesRepository.GetAllAsync ();
-			return callelorSmartSpaces;
+			return await _repositoriesContainer.CallelorSmartSpacesRepository.GetAllAsync ();
 		}
 
 		/// <summary>

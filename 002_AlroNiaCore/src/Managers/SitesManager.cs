@@ -95,16 +95,12 @@ namespace AlroNia.Core.Managers
 
 		public async Task<IEnumerable<Site>> GetLocalSites ()
 		{
-			IEnumerable<Site> sites;
-			sites = await _repositoriesContainer.SitesRepository.GetAllAsync ();
-			return sites;
+			return await _repositoriesContainer.SitesRepository.GetAllAsync ();
 		}
 
 		public async Task<IEnumerable<Site>> GetLocalSitesWithChildren()
 		{
-			IEnumerable<Site> sites;
-			sites = await _repositoriesContainer.SitesRepository.GetAllWithChildrenAsync(true);
-			return sites;
+			return await _repositoriesContainer.SitesRepository.GetAllWithChildrenAsync(true);
 		}
 
 		/// <summary>
@@ -112,9 +108,7 @@ namespace AlroNia.Core.Managers
 		/// </summary>
 		public async Task<IEnumerable<Site>> GetLocalSitesWithChildren(Func<Site, bool> predicate)
 		{
-			IEnumerable<Site> sites;
-			sites = await _repositoriesContainer.SitesRepository.FindAllWithChildrenAsync (predicate, false);
-			return sites;
+			return await _repositoriesContainer.SitesRepository.FindAllWithChildrenAsync (predicate, false);
 		}
 
 		public async Task DeleteAllLocalSites()

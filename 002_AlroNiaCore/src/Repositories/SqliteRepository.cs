@@ -32,17 +32,13 @@ namespace AlroNia.Core.Repositories {
 
     public async Task<IEnumerable<T>> GetAllAsync() {
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
-        var results = await _dbConnection.Table<T>().ToListAsync().ConfigureAwait(false);
-
-        return results;
+        return await _dbConnection.Table<T>().ToListAsync().ConfigureAwait(false);
       }
     }
 
     public async Task<IEnumerable<T>> GetAllWithChildrenAsync(bool recursive = false) {
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
-        var results = await _dbConnection.GetAllWithChildrenAsync<T>(null, recursive);
-
-        return results;
+        return await _dbConnection.GetAllWithChildrenAsync<T>(null, recursive);
       }
     }
 
@@ -56,9 +52,7 @@ namespace AlroNia.Core.Repositories {
         Expression equalExpr = Expression.Equal(propertyExpr, valueExpr);
         Expression<Func<T, bool>> lambdaExpr = Expression.Lambda<Func<T, bool>>(equalExpr, paramExpr);
 
-        var results = await _dbConnection.Table<T>().Where(lambdaExpr).FirstOrDefaultAsync();
-
-        return results;
+        return await _dbConnection.Table<T>().Where(lambdaExpr).FirstOrDefaultAsync();
       }
     }
 
@@ -74,9 +68,7 @@ namespace AlroNia.Core.Repositories {
         // returned. Null is returned when no row matches.
         var all = await _dbConnection.GetAllWithChildrenAsync<T>(lambdaExpr, recursive);
 
-        var item = all.FirstOrDefault();
-
-        return item;
+        return all.FirstOrDefault();
       }
     }
 
@@ -95,9 +87,7 @@ namespace AlroNia.Core.Repositories {
 
     public async Task<IEnumerable<T>> FindAllAsync(Expression<Func<T, bool>> predicateExpression) {
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
-        var results = await _dbConnection.Table<T>().Where(predicateExpression).ToListAsync();
-
-        return results;
+        return await _dbConnection.Table<T>().Where(predicateExpression).ToListAsync();
       }
     }
 
@@ -113,9 +103,7 @@ namespace AlroNia.Core.Repositories {
         var all = await _dbConnection.GetAllWithChildrenAsync<T>(null, recursive);
         // The filter is lazy and runs only when the caller enumerates the result, after the lock
         // has been released.
-        var items = all.Where(lambdaExpr.Compile());
-
-        return items;
+        return all.Where(lambdaExpr.Compile());
       }
     }
 
@@ -128,9 +116,7 @@ namespace AlroNia.Core.Repositories {
         var sqlquery = string.IsNullOrEmpty(sqlWhere)
           ? "SELECT COUNT (*) FROM " + tableName
           : "SELECT COUNT (*) FROM " + tableName + " WHERE " + sqlWhere;
-        var numberOfRows = await _dbConnection.ExecuteScalarAsync<int>(sqlquery);
-
-        return numberOfRows;
+        return await _dbConnection.ExecuteScalarAsync<int>(sqlquery);
       }
     }
 
@@ -149,7 +135,7 @@ namespace AlroNia.Core.Repositories {
 
     public async Task InsertAllAsync(IEnumerable<T> items) {
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
-        var result = await _dbConnection.InsertAllAsync(items);
+        await _dbConnection.InsertAllAsync(items);
       }
     }
 
@@ -176,7 +162,7 @@ namespace AlroNia.Core.Repositories {
         var enumerator = items.GetEnumerator();
         while (enumerator.MoveNext()) {
           var item = enumerator.Current;
-          var result = await _dbConnection.DeleteAsync(item);
+          await _dbConnection.DeleteAsync(item);
         }
       }
     }
@@ -189,7 +175,7 @@ namespace AlroNia.Core.Repositories {
 
     public async Task DeleteAllAsync() {
       using (await Mutex.LockAsync().ConfigureAwait(false)) {
-        var result = await _dbConnection.DeleteAllAsync<T>();
+        await _dbConnection.DeleteAllAsync<T>();
       }
     }
 
@@ -218,7 +204,7 @@ namespace AlroNia.Core.Repositories {
 
         while (enumerator.MoveNext()) {
           var item = enumerator.Current;
-          var result = await _dbConnection.DeleteAsync(item);
+          await _dbConnection.DeleteAsync(item);
         }
       }
     }

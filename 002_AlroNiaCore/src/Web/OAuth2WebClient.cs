@@ -30,10 +30,8 @@ namespace AlroNia.Core.Web
         {
             var url = _baseUrl.AppendPathSegments(urlSegments);
 
-            var httpResponse = await makeAuthenticatedRequestAsync(() => 
+            return await makeAuthenticatedRequestAsync(() => 
                 url.WithOAuthBearerToken(_bearerToken.AccessToken).PostJsonAsync(jsonBody));
-
-            return httpResponse;
         }
 
         public async Task<string> Get(bool includeContent, params string[] urlSegments)
@@ -41,18 +39,14 @@ namespace AlroNia.Core.Web
             var url = _baseUrl.AppendPathSegments(urlSegments);
             url.SetQueryParam("includeContent", includeContent);
             
-            var json = await makeAuthenticatedRequestAsync(() => 
+            return await makeAuthenticatedRequestAsync(() => 
                 url.WithOAuthBearerToken(_bearerToken.AccessToken).GetStringAsync());
-
-            return json;
         }
 
         public async Task<T> Get<T>(bool includeContent, params string[] urlSegments) 
         {
             var json = await Get(includeContent, urlSegments);
-            var response = Parser.Parse<T>(json);
-
-            return response;
+            return Parser.Parse<T>(json);
         }
 
         /// <summary>
