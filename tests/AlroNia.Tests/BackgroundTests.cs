@@ -274,14 +274,14 @@ namespace AlroNia.Tests
             look();
 
             var natives = seen.Select(Host.Native).Where(n => n != null).ToList();
-            Assert.Equal(new[] { "CallelorBodyFontLabelRenderer Arial", "CallelorMainFontLabelRenderer Verdana", "NittiRalrilioLightFontLabelRenderer Nitti Ralrilio Light.otf",
-                "NittieRalrilioBoldFontLabelRenderer Nitti Ralrilio Bold.otf", "RalrilioTypeFontLabelRenderer Ralrilio Type.otf" },
+            Assert.Equal(new[] { "CallelorBodyFontLabelRenderer Arial", "CallelorMainFontLabelRenderer Verdana", "NittiRalrilioBoldFontLabelRenderer Nitti Ralrilio Bold.otf",
+                "NittiRalrilioLightFontLabelRenderer Nitti Ralrilio Light.otf", "RalrilioTypeFontLabelRenderer Ralrilio Type.otf" },
                 natives.OfType<LabelRenderer>().Select(r => r.GetType().Name + " " + (r.Control.Typeface.FamilyName ?? r.Control.Typeface.Asset)).Distinct().OrderBy(n => n, StringComparer.Ordinal));
             Assert.Equal(new[] { "CallelorSwitchRenderer #FFE90078", "TieSwitchRenderer #FFE0282F" },
                 natives.OfType<SwitchRenderer>().Select(r => r.GetType().Name + " " + ((ColorDrawable)((StateListDrawable)r.Control.ThumbDrawable).States[0].Value).Color).Distinct().OrderBy(n => n));
             var menu = natives.OfType<CallelorMenuTableViewRenderer>().Single().Control;
             Assert.Equal("0 #FFFFFFFF", menu.DividerHeight + " " + ((ColorDrawable)menu.Divider).Color);
-            Assert.Equal(new[] { "ImageButttonAndroidRenderer #00000000" }, natives.OfType<ButtonRenderer>().Select(r => r.GetType().Name + " " + ((ColorDrawable)r.Control.Background).Color).Distinct());
+            Assert.Equal(new[] { "ImageButtonAndroidRenderer #00000000" }, natives.OfType<ButtonRenderer>().Select(r => r.GetType().Name + " " + ((ColorDrawable)r.Control.Background).Color).Distinct());
             Assert.All(seen.OfType<Forms.Views.ActivityFilterViewCell>().Select(Host.Native), cell => Assert.Equal(Android.Graphics.Color.Transparent, ((ColorDrawable)((Android.Views.View)cell).Background).Color));
             Assert.NotEmpty(seen.OfType<Forms.Views.ActivityFilterViewCell>());
             var bar = Host.Activity.ActionBar;

@@ -36,16 +36,16 @@ namespace AlroNia.Droid.Renderers
                 {
                     // Tab 0 and tab 1 have their own images; every tab from index 2 on uses the
                     // accounts images.
-                    int enabledImageId = i == 0 ? Resource.Drawable.tabbar_middle_until_now_active : i == 1 ? Resource.Drawable.tabbar_messages_active : Resource.Drawable.tabbar_my_accounts_active;
-                    int disabledImageId = i == 0 ? Resource.Drawable.tabbar_middle_until_now : i == 1 ? Resource.Drawable.tabbar_messages : Resource.Drawable.tabbar_my_accounts;
+                    int activeImageId = i == 0 ? Resource.Drawable.tabbar_middle_until_now_active : i == 1 ? Resource.Drawable.tabbar_messages_active : Resource.Drawable.tabbar_my_accounts_active;
+                    int inactiveImageId = i == 0 ? Resource.Drawable.tabbar_middle_until_now : i == 1 ? Resource.Drawable.tabbar_messages : Resource.Drawable.tabbar_my_accounts;
 
                     ActionBar.Tab tab = actionBar.GetTabAt(i);
 
                     var tabBackground = new StateListDrawable();
                     // Selected is added first because a StateListDrawable uses the first matching
                     // state; enabled would also match a selected tab.
-                    tabBackground.AddState(new int[] { Android.Resource.Attribute.StateSelected }, this.Resources.GetDrawable(enabledImageId));
-                    tabBackground.AddState(new int[] { Android.Resource.Attribute.StateEnabled }, this.Resources.GetDrawable(disabledImageId));
+                    tabBackground.AddState(new int[] { Android.Resource.Attribute.StateSelected }, this.Resources.GetDrawable(activeImageId));
+                    tabBackground.AddState(new int[] { Android.Resource.Attribute.StateEnabled }, this.Resources.GetDrawable(inactiveImageId));
                     tab.SetIcon(tabBackground);
                 }
                 isFirstDesign = false;

@@ -1,11 +1,11 @@
-[assembly: Xamarin.Forms.ExportRenderer(typeof(XLabs.Forms.Controls.ImageButton), typeof(AlroNia.Droid.Renderers.ImageButttonAndroidRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(XLabs.Forms.Controls.ImageButton), typeof(AlroNia.Droid.Renderers.ImageButtonAndroidRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
 
-    internal class ImageButttonAndroidRenderer : ButtonRenderer
+    internal class ImageButtonAndroidRenderer : ButtonRenderer
     {
         protected override void OnElementChanged(ElementChangedEventArgs<Button> e)
         {

@@ -1,11 +1,11 @@
-[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.NittiRalrilioBoldFontLabel), typeof(AlroNia.Droid.Renderers.NittieRalrilioBoldFontLabelRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(AlroNia.Forms.Views.NittiRalrilioBoldFontLabel), typeof(AlroNia.Droid.Renderers.NittiRalrilioBoldFontLabelRenderer))]
 namespace AlroNia.Droid.Renderers
 {
     using Android.Graphics;
     using Xamarin.Forms;
     using Xamarin.Forms.Platform.Android;
 
-    public class NittieRalrilioBoldFontLabelRenderer: LabelRenderer
+    public class NittiRalrilioBoldFontLabelRenderer: LabelRenderer
     {
         protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
         {
