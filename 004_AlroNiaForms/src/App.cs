@@ -254,7 +254,7 @@ namespace AlroNia.Forms
 
 		protected override void OnStart()
 		{
-            setFirstAppLuanchDate();
+            setFirstAppLaunchDate();
 		}
 
 		protected override void OnSleep()
@@ -307,7 +307,7 @@ namespace AlroNia.Forms
             Settings.BluetoothServicesEnabled = bluetoothEnabled;
         }
 			
-        private void setFirstAppLuanchDate()
+        private void setFirstAppLaunchDate()
         {
 			// A stored default DateTime means no first launch has been recorded yet, so later
 			// launches keep the first date.

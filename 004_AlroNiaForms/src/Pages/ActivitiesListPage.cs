@@ -137,7 +137,7 @@ namespace AlroNia.Forms.Pages
 				_didPushDetail = false;
 			}
 				
-			UpdateSitesDistanceToCurrentLocation ();
+			UpdateActivitiesDistanceToCurrentLocation ();
 		}
 
 		async void showSelectPersonaMenu()
@@ -165,7 +165,7 @@ namespace AlroNia.Forms.Pages
 			_activitiesViewModel.FilterActivitiesIfNeeded ();
 		}
 
-		async void UpdateSitesDistanceToCurrentLocation ()
+		async void UpdateActivitiesDistanceToCurrentLocation ()
 		{
 			await _activitiesViewModel.UpdateDistanceToCurrentLocationForAllActivities (false);
 		}
@@ -200,12 +200,12 @@ namespace AlroNia.Forms.Pages
 
 		void FilterActivitiesToolbarItemOnClicked(object sender, EventArgs eventArgs)
 		{
-			var activityViewModel = new ActivitySortAndFilterPage (true)
+			var filterPage = new ActivitySortAndFilterPage (true)
 			{
 				FilterCommand = _activitiesViewModel.FilterCommand
 			};
 
-			var nav = new CallelorNavigationPage (activityViewModel);
+			var nav = new CallelorNavigationPage (filterPage);
 			Navigation.PushModalAsync (nav);
 		}
 

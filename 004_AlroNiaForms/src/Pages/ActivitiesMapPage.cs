@@ -39,31 +39,31 @@ namespace AlroNia.Forms.Pages
             _detailCommand = new Command<Activity>(async a => await showActivityDetail(a));
 
 			// Toolbar Items
-			var switchToListToolbarItem = new ToolbarItem
+			var filterToolbarItem = new ToolbarItem
 			{
 				Icon = new FileImageSource {File = "activityFilterButtonIcon.png"},
 			};
-			switchToListToolbarItem.Clicked += FilterToolbarItemOnClicked;
-			var filterToolbarItem = new ToolbarItem
+			filterToolbarItem.Clicked += FilterToolbarItemOnClicked;
+			var switchToListToolbarItem = new ToolbarItem
 			{
 				Icon = new FileImageSource {File = "activityShowListButtonIcon.png"},
 			};
-			filterToolbarItem.Clicked += (sender, args) =>
+			switchToListToolbarItem.Clicked += (sender, args) =>
 			{
 				if (SwitchToListTapped != null)
 					SwitchToListTapped (this, args);
 			};
-			ToolbarItems.Add (filterToolbarItem);
 			ToolbarItems.Add (switchToListToolbarItem);
+			ToolbarItems.Add (filterToolbarItem);
 
 
 
 			// DayFilterMenu
-			var firstFriday = new DateTime (2015, 5, 31);
-			var lastSaturday = new DateTime (2015, 6, 6);
+			var startDate = new DateTime (2015, 5, 31);
+			var endDate = new DateTime (2015, 6, 6);
 			// The menu covers the fixed festival dates, and the current time is passed along with
 			// them.
-			_dayFilterMenuView = new DayFilterMenuView (firstFriday, lastSaturday, DateTime.Now) {
+			_dayFilterMenuView = new DayFilterMenuView (startDate, endDate, DateTime.Now) {
 				HeightRequest = 55,
 				FilterCommand = _activitiesMapViewModel.FilterCommand,
 				SelectedDate = Settings.SelectedActivityDateFilter
@@ -156,18 +156,18 @@ namespace AlroNia.Forms.Pages
             }
 		}
 
-        private async Task showActivityDetail(Activity activityToAdd)
+        private async Task showActivityDetail(Activity activity)
         {
             // A null activity opens no page.
-            if (activityToAdd != null)
+            if (activity != null)
             {
-                var n = new ActivityDetailPage();
+                var detailPage = new ActivityDetailPage();
 
                 var callelorCalendar = DependencyService.Get<IDTWCalendar>();
-                var vm = new ActivityViewModel(_activitiesManager, activityToAdd, callelorCalendar, _dialogService);
-                n.BindingContext = vm;
+                var vm = new ActivityViewModel(_activitiesManager, activity, callelorCalendar, _dialogService);
+                detailPage.BindingContext = vm;
 
-                await Navigation.PushAsync(n);
+                await Navigation.PushAsync(detailPage);
             }
         }
 

@@ -448,11 +448,11 @@ namespace AlroNia.Forms.Pages {
         }
 
         /// <summary>
-        /// Builds a horizontal row of tappable images of equal width, spaced apart. buttonImges
+        /// Builds a horizontal row of tappable images of equal width, spaced apart. buttonImages
         /// must hold at least numberOfMenuItems entries, or indexing throws. numberOfMenuItems of
         /// zero adds nothing and returns an empty layout.
         /// </summary>
-        private RelativeLayout createDetailMenu(int numberOfMenuItems, double spacingBetweenItems, double menuHeight, Action<int> menuItemClickedAction, params string[] buttonImges) {
+        private RelativeLayout createDetailMenu(int numberOfMenuItems, double spacingBetweenItems, double menuHeight, Action<int> menuItemClickedAction, params string[] buttonImages) {
         
             var menu = new RelativeLayout() {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -463,7 +463,7 @@ namespace AlroNia.Forms.Pages {
             for (int i = 0; i < numberOfMenuItems; i++) {
                 var menuImageItem = new Image() {
                     Aspect = Aspect.AspectFill,
-                    Source = buttonImges[i],
+                    Source = buttonImages[i],
                 };
                 var tapper = new TapGestureRecognizer() {
                     NumberOfTapsRequired = 1
@@ -474,7 +474,7 @@ namespace AlroNia.Forms.Pages {
                 tapper.Tapped += (object sender, EventArgs args) => {
                     if (menuItemClickedAction != null)
                     {
-                        menuItemClickedAction((int) j);
+                        menuItemClickedAction(j);
                     }
                 };
                 menuImageItem.GestureRecognizers.Add(tapper);

@@ -116,11 +116,11 @@ namespace AlroNia.Forms.Pages
         }
 
         /// <summary>
-        /// Builds a row of equal-width tappable images. buttonImges needs at least
+        /// Builds a row of equal-width tappable images. buttonImages needs at least
         /// numberOfMenuItems entries, and numberOfMenuItems must be above zero because the item
         /// width divides by it.
         /// </summary>
-        private RelativeLayout createDetailMenu(int numberOfMenuItems, double spacingBetweenItems, double menuHeight, Action<int> menuItemClickedAction, params string[] buttonImges)
+        private RelativeLayout createDetailMenu(int numberOfMenuItems, double spacingBetweenItems, double menuHeight, Action<int> menuItemClickedAction, params string[] buttonImages)
         {
             var returnMenuRelativeLayout = new RelativeLayout
                 {
@@ -135,7 +135,7 @@ namespace AlroNia.Forms.Pages
                 var element = new Image
                 {
                     Aspect = Aspect.AspectFill,
-                    Source = ImageSource.FromFile(buttonImges[i]),
+                    Source = ImageSource.FromFile(buttonImages[i]),
                 };
 
                 var elementTapper = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
@@ -319,8 +319,8 @@ namespace AlroNia.Forms.Pages
             if (imageSources.Count <= 0)
                 return;
 
-            var pickerPage = new ImageBrowserPage(imageSources, "activityDetailPlaceHolderImage.png"){Title = "Northfield Innovation Days"};
-            var navPage = new CallelorNavigationPage(pickerPage);
+            var imageBrowserPage = new ImageBrowserPage(imageSources, "activityDetailPlaceHolderImage.png"){Title = "Northfield Innovation Days"};
+            var navPage = new CallelorNavigationPage(imageBrowserPage);
 
             Navigation.PushModalAsync(navPage);
         }

@@ -28,7 +28,7 @@ namespace AlroNia.Forms.Pages
 
         private NavigationPage _programNavigationPage;
         private NavigationPage _programMapNavigationPage;
-        private Page _aboutnCALLELORPage;
+        private Page _aboutCALLELORPage;
         private NavigationPage _settingsNavigationPage;
         private int _selectedMenuIndex;
 
@@ -40,7 +40,7 @@ namespace AlroNia.Forms.Pages
         private CallelorMenuHeaderViewCell _menuHeaderCell;
 
         public CallelorMenuPage(MasterDetailPage masterDetailPage, RepositoriesContainer repositoriesContainer, IDialogService dialogService, OAuth2WebClient oAuth2WebClient,
-            SurveyManager surveyManager, INotificationService notificationService, IBeaconService iBeaconService, CallelorSmartSpacesManager _callelorSmartSpacesManager)
+            SurveyManager surveyManager, INotificationService notificationService, IBeaconService iBeaconService, CallelorSmartSpacesManager callelorSmartSpacesManager)
         {
             _masterDetailPage = masterDetailPage;
             _repositoriesContainer = repositoriesContainer;
@@ -49,7 +49,7 @@ namespace AlroNia.Forms.Pages
             _surveyManager = surveyManager;
             _notificationService = notificationService;
             _iBeaconService = iBeaconService;
-            this._callelorSmartSpacesManager = _callelorSmartSpacesManager;
+            _callelorSmartSpacesManager = callelorSmartSpacesManager;
 
             Title = AppResources.CALLELORMenuPageTitle;
             Icon = "callelorMenuButtonIcon.png";
@@ -115,8 +115,8 @@ namespace AlroNia.Forms.Pages
 
             // Tapping the row leaves this section and returns the whole app to the default mode,
             // bypassing the master-detail navigation.
-            var tapguestureRecon = new TapGestureRecognizer(){ NumberOfTapsRequired = 1 };
-            tapguestureRecon.Tapped += (sender, args) =>
+            var tapGestureRecognizer = new TapGestureRecognizer(){ NumberOfTapsRequired = 1 };
+            tapGestureRecognizer.Tapped += (sender, args) =>
             {
                 // Assumes Application.Current is this app's App type; any other type makes the
                 // cast throw.
@@ -124,7 +124,7 @@ namespace AlroNia.Forms.Pages
                 app.NavigateToAppMode(Enums.AppMode.TIE, true);
             };
 
-            goBackToTieLayout.GestureRecognizers.Add(tapguestureRecon);
+            goBackToTieLayout.GestureRecognizers.Add(tapGestureRecognizer);
 
             var layout = new StackLayout
             {
@@ -211,24 +211,24 @@ namespace AlroNia.Forms.Pages
                     break;
 
                 case 1:
-                    if (_aboutnCALLELORPage == null)
+                    if (_aboutCALLELORPage == null)
                     {
                         var page = new CallelorAboutPage();
                         // The about page has its own back button, and it reopens the menu rather
                         // than navigating back.
                         page.BackButtonClicked += (sender, args) => _masterDetailPage.IsPresented = true;
 
-                        _aboutnCALLELORPage = page;
+                        _aboutCALLELORPage = page;
 
                         // Only on Android is the about page wrapped in a navigation page;
                         // elsewhere it becomes the detail page on its own, with no navigation bar.
                         if (Device.OS == TargetPlatform.Android)
                         {
-                            _aboutnCALLELORPage = new CallelorNavigationPage(page);
+                            _aboutCALLELORPage = new CallelorNavigationPage(page);
                         }
                     }
 
-                    _masterDetailPage.Detail = _aboutnCALLELORPage;
+                    _masterDetailPage.Detail = _aboutCALLELORPage;
                     _masterDetailPage.IsPresented = false;
                     break;
 

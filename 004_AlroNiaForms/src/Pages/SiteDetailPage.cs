@@ -233,8 +233,8 @@ namespace AlroNia.Forms.Pages
 
 		private void OfferTapped(object sender, EventArgs eventArgs)
 		{
-			var hb = new OfferViewModel(_siteViewModel.Site.Offer);
-			var page = new OfferDetailPage(hb);
+			var offerViewModel = new OfferViewModel(_siteViewModel.Site.Offer);
+			var page = new OfferDetailPage(offerViewModel);
 
 			Navigation.PushAsync(page);
 		}

@@ -57,8 +57,8 @@ namespace AlroNia.Forms.Pages
                 BackgroundColor = Color.Transparent
             };
 
-            var dateTemplate = new DataTemplate(typeof(SiteViewCell));
-            _listView.ItemTemplate = dateTemplate;
+            var dataTemplate = new DataTemplate(typeof(SiteViewCell));
+            _listView.ItemTemplate = dataTemplate;
 
             _listView.SetBinding<SitesViewModel>(ItemsView<Cell>.ItemsSourceProperty, vm => vm.SiteViewModels);
             // One-way binding: the view model's busy state drives the refresh spinner, and a pull

@@ -18,7 +18,7 @@ namespace AlroNia.Forms.Pages
 	public class SitesMapPage : ContentPage
 	{
 		readonly TieMap _map;
-		readonly SitesMapViewModel _sitesMapMapViewModel;
+		readonly SitesMapViewModel _sitesMapViewModel;
 		readonly RepositoriesContainer _repositoriesContainer;
 		bool _hasLoadedSitesToMap;
         readonly Command _detailCommand;
@@ -26,10 +26,10 @@ namespace AlroNia.Forms.Pages
 		public SitesMapPage(SitesMapViewModel sitesMapViewModel, RepositoriesContainer repositoriesContainer)
 		{
 			Title = "Sites";
-			_sitesMapMapViewModel = sitesMapViewModel;
+			_sitesMapViewModel = sitesMapViewModel;
 			// Must be assigned before loadSitesOnMap runs, or the loaded sites would have no way
 			// to reach the map.
-			_sitesMapMapViewModel.ReloadMapCommand = new Command(addSitesToMap);
+			_sitesMapViewModel.ReloadMapCommand = new Command(addSitesToMap);
             // One shared command is handed to every pin in addSiteToMap, so all pins open details
             // the same way.
             _detailCommand = new Command<Site>(async a => await showSiteDetail(a));
@@ -51,7 +51,7 @@ namespace AlroNia.Forms.Pages
 			ToolbarItems.Add(filterToolbarItem);
 			ToolbarItems.Add(switchToListViewToolbarItem);
 
-			_map = new TieMap(_sitesMapMapViewModel.DefaultZoomToMapSpan)
+			_map = new TieMap(_sitesMapViewModel.DefaultZoomToMapSpan)
 			{
 				IsShowingUser = true,
 			};
@@ -59,7 +59,7 @@ namespace AlroNia.Forms.Pages
             // would make siteMapPin null here.
             _map.PinTapped = new Command<string>(async (t) =>
             {
-                var siteMapPin = _sitesMapMapViewModel.GetSiteMapPin(t);
+                var siteMapPin = _sitesMapViewModel.GetSiteMapPin(t);
 
                 await showSiteDetail(siteMapPin.Site);
             });
@@ -114,7 +114,7 @@ namespace AlroNia.Forms.Pages
 	    void addSitesToMap()
 		{
 		    _map.Pins.Clear();
-		    foreach (var siteMapPin in _sitesMapMapViewModel.SiteMapPins)
+		    foreach (var siteMapPin in _sitesMapViewModel.SiteMapPins)
 		    {
 		        addSiteToMap(siteMapPin);
 		    }
@@ -122,11 +122,11 @@ namespace AlroNia.Forms.Pages
 
 		void FilterToolbarItemOnClicked(object sender, EventArgs eventArgs)
 		{
-			var sitesViewModel = new SortAndFilterPage(_repositoriesContainer, false)
+			var sortAndFilterPage = new SortAndFilterPage(_repositoriesContainer, false)
 			{
-				FilterCommand = _sitesMapMapViewModel.FilterCommand
+				FilterCommand = _sitesMapViewModel.FilterCommand
 			};
-			var navigationPage = new TIENavigationPage(sitesViewModel);
+			var navigationPage = new TIENavigationPage(sortAndFilterPage);
 			Navigation.PushModalAsync(navigationPage);
 		}
 
@@ -137,7 +137,7 @@ namespace AlroNia.Forms.Pages
 
 		async Task loadSitesOnMap()
 		{
-			await _sitesMapMapViewModel.LoadLocalSites();
+			await _sitesMapViewModel.LoadLocalSites();
 		}
 
 		void addSiteToMap(SiteMapPin siteMapPin)

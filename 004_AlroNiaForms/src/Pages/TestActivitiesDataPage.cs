@@ -30,24 +30,24 @@ namespace AlroNia.Forms.Pages
 				await deleteAllLocalActivities();
 				await DisplayAlert("Done", "Deleted all local activities", "Ok");
 			};
-			var getLocalActivitiesbutton = new Button
+			var getLocalActivitiesButton = new Button
 			{
 				Text = "Get local activities",
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 			};
 			// Not awaited: getLocalActivities is async void, so the handler returns before the
 			// label is filled and any exception it throws is not observed here.
-			getLocalActivitiesbutton.Clicked += (sender, args) =>
+			getLocalActivitiesButton.Clicked += (sender, args) =>
 			{
 				clearLabel();
 				getLocalActivities();
 			};
-			var syncActivitiesbutton = new Button
+			var syncActivitiesButton = new Button
 			{
 				Text = "Sync activities",
 				HorizontalOptions = LayoutOptions.FillAndExpand,
 			};
-			syncActivitiesbutton.Clicked += async (sender, args) =>
+			syncActivitiesButton.Clicked += async (sender, args) =>
 			{
 				clearLabel();
 				await syncActivities();
@@ -70,7 +70,7 @@ namespace AlroNia.Forms.Pages
 			Content = new StackLayout
 			{
 				VerticalOptions = LayoutOptions.FillAndExpand,
-				Children = { deleteAllLocalActivitiesButton, getLocalActivitiesbutton, syncActivitiesbutton, scrollView }
+				Children = { deleteAllLocalActivitiesButton, getLocalActivitiesButton, syncActivitiesButton, scrollView }
 			};
 		}
 

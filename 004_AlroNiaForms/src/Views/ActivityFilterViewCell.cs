@@ -83,7 +83,7 @@ namespace AlroNia.Forms.Views
             var rightContentPadding = 15d;
             var xElementSpacing = 10d;
             var checkIconWidth = 25d;
-            var checkIonHeight = 25d;
+            var checkIconHeight = 25d;
             var cellDividerWidth = 3d;
 
 			cellLayOut.Children.Add(_cellDividerImage,
@@ -116,9 +116,9 @@ namespace AlroNia.Forms.Views
 
 			cellLayOut.Children.Add(_checkIcon,
 				Constraint.RelativeToParent((p) => { return p.Width - (checkIconWidth + rightContentPadding); }),
-				Constraint.RelativeToParent((p) => { return ((p.Height - _bottomContentPadding) / 2) - (checkIonHeight / 2); }),
+				Constraint.RelativeToParent((p) => { return ((p.Height - _bottomContentPadding) / 2) - (checkIconHeight / 2); }),
                 Constraint.Constant(checkIconWidth),
-                Constraint.Constant(checkIonHeight)
+                Constraint.Constant(checkIconHeight)
             );
         }
 

@@ -47,7 +47,7 @@ namespace AlroNia.Forms.Views
 			double xElementSpacing = 5;
 
 			double checkIconWidth = 25;
-			double checkIonHeight = 25;
+			double checkIconHeight = 25;
 
 			double separatorHeight = 2;
 
@@ -85,9 +85,9 @@ namespace AlroNia.Forms.Views
 
 			((RelativeLayout)View).Children.Add(_checkIcon,
 				Constraint.RelativeToParent(p => p.Width - (checkIconWidth + rightContentPadding)),
-				Constraint.RelativeToParent(p => p.Height / 2 - checkIonHeight / 2),
+				Constraint.RelativeToParent(p => p.Height / 2 - checkIconHeight / 2),
 				Constraint.Constant (checkIconWidth), 
-				Constraint.Constant (checkIonHeight));
+				Constraint.Constant (checkIconHeight));
 		}
 
 		public string Text{ 

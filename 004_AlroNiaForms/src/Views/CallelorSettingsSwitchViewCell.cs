@@ -48,8 +48,8 @@ namespace AlroNia.Forms.Views
 							_switch, 
 							Constraint.RelativeToParent(p => p.Bounds.Right - (switchWidth + rightContentPadding)), 
 							Constraint.RelativeToParent(p => p.Bounds.Center.Y - switchHeight / 2), 
-							Constraint.Constant ((double)switchWidth), 
-							Constraint.Constant ((double)switchHeight)
+							Constraint.Constant (switchWidth), 
+							Constraint.Constant (switchHeight)
 						}
 					}			
 				};

@@ -25,12 +25,12 @@ namespace AlroNia.Forms.Views
 		/// The buttons are built here from the dates given, so later changes to StartDate or
 		/// EndDate do not rebuild them.
 		/// </summary>
-		public DayFilterMenuView (DateTime startDateTime, DateTime endTime, DateTime selectedDateTime)
+		public DayFilterMenuView (DateTime startDateTime, DateTime endDateTime, DateTime selectedDateTime)
 		{
 			_menuRelativeLayOut = new RelativeLayout ();
 			Content = _menuRelativeLayOut;
 			StartDate = startDateTime;
-			EndDate = endTime;
+			EndDate = endDateTime;
 			BackgroundColor = Color.White;
 			setUpFilter ();
 			// Set once the buttons exist, so the matching one is highlighted.
@@ -88,7 +88,7 @@ namespace AlroNia.Forms.Views
 				var dayFilterMenuItem = new DayFilterSelectionView (date);
 				// The button's own tap handler has already flipped its IsSelected before this
 				// runs, so this code sets the final state afterwards.
-				dayFilterMenuItem.Clickked += (sender, args) => {
+				dayFilterMenuItem.Clicked += (sender, args) => {
 					var dayFilterSelectionView = ((DayFilterSelectionView)sender);
 					if (_selectedDayFilterSelectionView != null) {
 						_selectedDayFilterSelectionView.IsSelected = false;
@@ -185,7 +185,7 @@ namespace AlroNia.Forms.Views
 		/// This is raised after IsSelected has been toggled, so handlers see the state after the
 		/// tap.
 		/// </summary>
-		public EventHandler Clickked;
+		public EventHandler Clicked;
 		readonly Label _dayLabel;
 		readonly  Label _dateLabel;
 		bool _isSelected;
@@ -297,8 +297,8 @@ namespace AlroNia.Forms.Views
 		void ViewTapperOnTapped (object sender, EventArgs eventArgs)
 		{
 			IsSelected = !IsSelected;
-			if (Clickked != null) {
-				Clickked(this,eventArgs);
+			if (Clicked != null) {
+				Clicked(this,eventArgs);
 			}
 			updateSelectedState ();
 		}

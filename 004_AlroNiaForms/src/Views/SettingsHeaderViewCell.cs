@@ -12,12 +12,12 @@ namespace AlroNia.Forms.Views
 
             XLabs.Platform.Device.IDisplay display = Resolver.Resolve<XLabs.Platform.Device.IDisplay>();
             // Taller displays (over 1334) get a shorter 200 header; others get 240.
-            int ratio = display.Height > 1334 ? 200 : 240;
+            int iOSHeight = display.Height > 1334 ? 200 : 240;
             
 
             // The order is iOS, Android, WinPhone. Only iOS uses the display-based height; Android
             // is fixed at 240, and WinPhone gets 0.
-            Height = Device.OnPlatform(ratio, 240, 0);
+            Height = Device.OnPlatform(iOSHeight, 240, 0);
 
             var backgroundImage = new Image() {Aspect = Aspect.AspectFill, Source = ImageSource.FromFile("darkPatternBackgroundImage.png")};
             var backgroundBox = new BoxView() {BackgroundColor = Color.Gray, Opacity = 0.7};

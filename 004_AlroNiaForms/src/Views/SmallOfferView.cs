@@ -49,7 +49,7 @@ namespace AlroNia.Forms.Views
                 YAlign = TextAlignment.Center
             };
 
-            var gridView = new RelativeLayout()
+            var layout = new RelativeLayout()
             {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand
@@ -73,7 +73,7 @@ namespace AlroNia.Forms.Views
                 GestureRecognizers = { tapGestureRecognizer }
             };
 
-            gridView.Children.Add(siteImage,
+            layout.Children.Add(siteImage,
                 Constraint.Constant(0),
                 Constraint.Constant(0),
                 Constraint.RelativeToParent((p) =>
@@ -89,7 +89,7 @@ namespace AlroNia.Forms.Views
 
             // The band starts at 65% of the height and fills the rest; for a 200-high tile it
             // spans y 130 to 200.
-            gridView.Children.Add(greyRectangle,
+            layout.Children.Add(greyRectangle,
                 Constraint.Constant(0),
                 Constraint.RelativeToParent((p) =>
                 {
@@ -105,7 +105,7 @@ namespace AlroNia.Forms.Views
                 })
             );
 
-            gridView.Children.Add(siteLabel,
+            layout.Children.Add(siteLabel,
                 Constraint.Constant(0),
                 Constraint.RelativeToParent((p) =>
                 {
@@ -126,7 +126,7 @@ namespace AlroNia.Forms.Views
 
             // Added last so it lies above the image, band and label and receives every tap on the
             // tile.
-            gridView.Children.Add(contentView,
+            layout.Children.Add(contentView,
                     Constraint.Constant(0),
                     Constraint.Constant(0),
                     Constraint.RelativeToParent((p) =>
@@ -139,7 +139,7 @@ namespace AlroNia.Forms.Views
                     })
             );
 
-            Content = gridView;
+            Content = layout;
 		}
     }
 }

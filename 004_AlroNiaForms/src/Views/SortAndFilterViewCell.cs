@@ -27,9 +27,9 @@ namespace AlroNia.Forms.Views
                 IsVisible = false
             };
 
-            var gridView = new RelativeLayout();
+            var layout = new RelativeLayout();
 
-            gridView.Children.Add(label,
+            layout.Children.Add(label,
                 Constraint.Constant(20),
                 Constraint.Constant(0),
                 Constraint.RelativeToParent((p) =>
@@ -44,7 +44,7 @@ namespace AlroNia.Forms.Views
                 })
             );
 
-            gridView.Children.Add(_selectedImage,
+            layout.Children.Add(_selectedImage,
                 Constraint.RelativeToParent((p) =>
                 {
                     // The 20x20 icon sits 40 from the right edge and is centred vertically, 10
@@ -58,7 +58,7 @@ namespace AlroNia.Forms.Views
                 Constraint.Constant(20),
                 Constraint.Constant(20));
 
-            View = gridView;
+            View = layout;
         }
 
         public bool Selected

@@ -16,7 +16,7 @@ namespace AlroNia.Forms.Views
             };
 
             // The label gets no text here, so it shows nothing until some caller sets Text.
-            var tittleLabel = new NittiRalrilioBoldFontLabel(){
+            var titleLabel = new NittiRalrilioBoldFontLabel(){
                 FontSize = 18.0f
             };
 
@@ -24,8 +24,8 @@ namespace AlroNia.Forms.Views
 
             double leftContentPadding = 20.0f;
             double rightContentPadding = 20.0f;
-            double BottonContentPadding = 20.0f;
-            double TopContentPadding = 20.0f;
+            double bottomContentPadding = 20.0f;
+            double topContentPadding = 20.0f;
 
             rootView.Children.Add(backgroundImage,
                 Constraint.Constant(0),
@@ -38,21 +38,21 @@ namespace AlroNia.Forms.Views
                 })
              );
 
-             rootView.Children.Add(tittleLabel,
+             rootView.Children.Add(titleLabel,
                 Constraint.RelativeToParent((p) => {
                     // Bounds.Left and Bounds.Top add the parent's own offset to the padding, so a
                     // parent not at the origin shifts the label further.
                     return p.Bounds.Left + leftContentPadding;
                 }),
                 Constraint.RelativeToParent((p) => {
-                    return p.Bounds.Top + TopContentPadding;
+                    return p.Bounds.Top + topContentPadding;
                 }),
                 Constraint.RelativeToParent((p) => {
                     // A 320x480 parent leaves the label 280 by 440.
                     return p.Width - (leftContentPadding + rightContentPadding);
                 }),
                 Constraint.RelativeToParent((p) => {
-                    return p.Height - (TopContentPadding + BottonContentPadding);
+                    return p.Height - (topContentPadding + bottomContentPadding);
                 })
              );
 

@@ -11,7 +11,7 @@ namespace AlroNia.Forms.Views
     {
         public const int DefaultLoadingActivityIndicatorSize = 25;
 
-        private bool _showsLoadingIdicator;
+        private bool _showsLoadingIndicator;
 
         public readonly Image Image;
 
@@ -31,7 +31,7 @@ namespace AlroNia.Forms.Views
 
         public WebCacheImage(string placeholderFilePath)
         {
-            _showsLoadingIdicator = true;
+            _showsLoadingIndicator = true;
             _placeholderFilePath = placeholderFilePath;
 
             _placeholderImage = new Image()
@@ -129,14 +129,14 @@ namespace AlroNia.Forms.Views
         {
             get
             {
-                return _showsLoadingIdicator;
+                return _showsLoadingIndicator;
             }
             set
             {
-                _showsLoadingIdicator = value;
+                _showsLoadingIndicator = value;
 
                 // Rebinds on true; on false the binding is dropped and the spinner stops.
-                if (_showsLoadingIdicator)
+                if (_showsLoadingIndicator)
                 {
                     _loadingActivityIndicator.SetBinding<Image>(ActivityIndicator.IsRunningProperty, i => (object)i.IsLoading);
                 }
