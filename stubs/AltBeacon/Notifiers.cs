@@ -1,6 +1,7 @@
 // Stands in for the AltBeacon library's callback interfaces as its C# binding shows them
 // (org.altbeacon.beacon MonitorNotifier, RangeNotifier, BeaconDataNotifier, BeaconData,
-// BeaconConsumer). The binding holds their invokers; D/iBeaconNotifiers/MonitorNotifier implements one.
+// BeaconConsumer). The binding holds their invokers; AlroNia.Droid's
+// iBeaconNotifiers/MonitorNotifier implements one.
 namespace AltBeaconOrg.BoundBeacon
 {
     using System.Collections.Generic;
